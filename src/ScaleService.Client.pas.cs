@@ -165,9 +165,8 @@ namespace SeltaTro {
       __message.InitializeRequestMessage(this.__ClientChannel, "ScaleLibrary", this.__GetActiveInterfaceName(), "GetScaleNames");
       __message.FinalizeMessage();
       this.__ClientChannel.Dispatch(__message);
-      // The array is read in WideString format, while single strings in this service use ANSI.
-      // Reading it as ANSI would not match the server's encoding.
-      string[] __result = ((string[])(__message.Read("Result", typeof(string[]), StreamingFormat.WideString)));
+      // The array is read in AnsiString format, as the server writes it, like the single strings.
+      string[] __result = ((string[])(__message.Read("Result", typeof(string[]), StreamingFormat.AnsiString)));
       __message.Clear();
       return __result;
     }
@@ -400,8 +399,8 @@ namespace SeltaTro {
 
     public virtual string[] EndGetScaleNames(IAsyncResult __AsyncResult) {
       IMessage __message = ((IClientAsyncResult)__AsyncResult).Message;
-      // The array is read in WideString format, the same as the blocking GetScaleNames.
-      string[] __result = ((string[])(__message.Read("Result", typeof(string[]), StreamingFormat.WideString)));
+      // The array is read in AnsiString format, the same as the blocking GetScaleNames.
+      string[] __result = ((string[])(__message.Read("Result", typeof(string[]), StreamingFormat.AnsiString)));
       __message.Clear();
       return __result;
     }

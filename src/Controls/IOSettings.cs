@@ -56,7 +56,7 @@ namespace SeltaTro.Controls
         {
             try
             {
-                foreach (ScaleControl ctl in ScaleControl.Instances)
+                foreach (ScaleControl ctl in SeltaTro.Scales.ScaleControl.Instances)
                 {
                     AddScale(ctl);
                 }

@@ -51,7 +51,7 @@ namespace SeltaTro.Controls
             {
                 // Adds one TransmitSettings panel per scale in ScaleControl.Instances, keyed by
                 // the scale's name.
-                foreach (ScaleControl scale in ScaleControl.Instances)
+                foreach (ScaleControl scale in SeltaTro.Scales.ScaleControl.Instances)
                 {
                     AddScale(scale);
                 }

@@ -1012,7 +1012,7 @@ namespace SeltaTro.Scales
                 string password = PasswordDialog.GetPassword();
                 if (password != ZeroPassword)
                 {
-                    MessageDialog.ShowMessage("Zero Scale", ScaleControl.PasswordError, "OK");
+                    MessageDialog.ShowMessage("Zero Scale", PasswordError, "OK");
                     return;
                 }
             }
@@ -1182,12 +1182,40 @@ namespace SeltaTro.Scales
                         this.DoOnStable();
                     if (this.status.StableWeight && !status.StableWeight)
                         this.DoOnMotion();
-                    // The status is read again rather than reusing the local sample, so a change
-                    // that happens between the two reads is never reported as an edge.
-                    this.status = CbScale.ScaleDevice.GetStatus(ScaleName);
+                    // The compared sample becomes the previous one, so no edge is lost between
+                    // two reads.
+                    this.status = status;
+                    foreach (Setpoint setpoint in this.Setpoints)
+                    {
+                        if (setpoint.State != Setpoint.SetpointState.Activated && this.SetpointHolds(setpoint, setpoint.Activate, status))
+                            this.DoSetpointActivated(setpoint);
+                        else if (setpoint.State == Setpoint.SetpointState.Activated && this.SetpointHolds(setpoint, setpoint.Deactivate, status))
+                            this.DoSetpointDeactivated(setpoint);
+                    }
                 }
                 catch { }
                 System.Threading.Thread.Sleep(this.Interval);
+            }
+        }
+
+        /// <summary>
+        /// Whether a setpoint mode holds now, on the net weight of the setpoint's scale (read
+        /// without waiting for stability) or on this scale's status sample.
+        /// </summary>
+        private bool SetpointHolds(Setpoint setpoint, Setpoint.SetpointMode mode, ScaleDefinition.IScaleStatus status)
+        {
+            double net = this.GetNetWeight(setpoint.ScaleName, false);
+            bool between = net >= setpoint.LoValue && net <= setpoint.HiValue;
+            switch (mode)
+            {
+                case Setpoint.SetpointMode.Above: return net > setpoint.HiValue;
+                case Setpoint.SetpointMode.Below: return net < setpoint.LoValue;
+                case Setpoint.SetpointMode.Between: return between;
+                case Setpoint.SetpointMode.Outside: return !between;
+                case Setpoint.SetpointMode.OnInput: return IOManager.GetInput(setpoint.Input);
+                case Setpoint.SetpointMode.OnMotion: return !status.StableWeight;
+                case Setpoint.SetpointMode.OnStable: return status.StableWeight;
+                default: return false;
             }
         }
 
@@ -1269,7 +1297,7 @@ namespace SeltaTro.Scales
             }
             catch (Exception error)
             {
-                MessageDialog.ShowException(error);
+                ErrorDialog.ShowException(error);
             }
         }
 
@@ -1291,7 +1319,7 @@ namespace SeltaTro.Scales
                     }
                     break;
                 case "Tare":
-                    ButtonBarItem button = MessageDialog.ShowMessage("Tare Mode", ScaleControl.TareMessage,
+                    ButtonBarItem button = MessageDialog.ShowMessage("Tare Mode", TareMessage,
                         -1, 0, "Auto Tare", "Manual", "Clear Tare");
                     if (button.Caption == "Auto Tare")
                         this.AutoTare();
@@ -1309,7 +1337,7 @@ namespace SeltaTro.Scales
                 case "Zero":
                     try
                     {
-                        this.Zero();
+                        this.pictureBox1_Click(this, EventArgs.Empty);
                     }
                     catch (Exception error)
                     {
@@ -1505,7 +1533,7 @@ namespace SeltaTro.Scales
                 else customTransmit1.DataBits = UniPort.DataWidth.DB7;
                 // A per-control format file in the transmits folder replaces the default frame,
                 // which sends the light code followed by the gross weight.
-                string FilePath = string.Format("{0}{1}.txt", ScaleControl.Folder, Name);
+                string FilePath = string.Format("{0}{1}.txt", Folder, Name);
                 if (File.Exists(FilePath))
                 {
                     using (StreamReader reader = new StreamReader(FilePath))
@@ -1515,7 +1543,7 @@ namespace SeltaTro.Scales
                 }
                 else
                 {
-                    customTransmit1.TxFormat = "{VAR{\"LIGHT\"}{GROSS(\"" + ScaleName + "\",\"d2\",8)}";
+                    customTransmit1.TxFormat = "{VAR{\"LIGHT\"}{GROSS(\"" + ScaleName + "\",\"f2\",8)}";
                 }
                 // Start and end characters default to 2 and 13 and are cast directly to char.
                 int stx = LocalSettings.ReadInt(Name, "STX", 2);

@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Xml.Linq;
+using RemObjects.SDK;
+using SeltaTro.Scales;
+using Xunit;
+
+namespace SeltaTro.Tests
+{
+    /// <summary>
+    /// A ScaleServer on a free port, serving the scales and I/O of temporary device files.
+    /// </summary>
+    [Collection("Device")]
+    public class RemoteServiceTests : IDisposable
+    {
+        readonly string scalesFile = Path.GetTempFileName();
+        readonly string ioFile = Path.GetTempFileName();
+        readonly int port = FreePort();
+        readonly ScaleServer server;
+
+        public RemoteServiceTests()
+        {
+            File.WriteAllText(scalesFile, "RZ 1250 kg 60000\nRQ 300 kg 30000\n");
+            File.WriteAllText(ioFile, "7 1\n");
+            Environment.SetEnvironmentVariable("SCALES_FILE", scalesFile);
+            Environment.SetEnvironmentVariable("IO_FILE", ioFile);
+            server = new ScaleServer();
+            server.ListenPort = port;
+            server.Start();
+            UseServer(port);
+        }
+
+        public void Dispose()
+        {
+            UseServer(0);
+            server.Stop();
+            File.Delete(scalesFile);
+            File.Delete(ioFile);
+        }
+
+        static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        // ScaleServiceClient keeps its channel until Disconnect, which throws when never connected.
+        static void UseServer(int port)
+        {
+            try
+            {
+                ScaleServiceClient.Disconnect();
+            }
+            catch (NullReferenceException)
+            {
+            }
+            ScaleServiceClient.Host = "localhost";
+            ScaleServiceClient.Port = port;
+        }
+
+        string Url(string path)
+        {
+            return string.Format("http://localhost:{0}/{1}", port, path);
+        }
+
+        IpHttpClientChannel Channel()
+        {
+            IpHttpClientChannel channel = new IpHttpClientChannel();
+            channel.TargetUrl = Url("bin");
+            return channel;
+        }
+
+        [Fact]
+        public void ClientWeighsZeroesTaresAndSetsOutputs()
+        {
+            ScaleServiceClient.ZeroScale("RZ");
+            File.WriteAllText(scalesFile, "RZ 1400 kg 60000\n");
+            ScaleServiceClient.SetTare("RZ", 50);
+
+            Assert.Equal(150, ScaleServiceClient.GetGross("RZ"));
+            Assert.Equal(50, ScaleServiceClient.GetTare("RZ"));
+            // ScaleServiceClient has no GetNet: the proxy answers it.
+            Assert.Equal(100, CoScaleService.Create(new BinMessage(), Channel()).GetNet("RZ"));
+            Assert.Equal("kg", ScaleServiceClient.GetUnits("RZ"));
+            Assert.True(ScaleServiceClient.ReadInput("7"));
+            Assert.False(ScaleServiceClient.ReadInput("8"));
+            ScaleServiceClient.SetOutput("8", true);
+            Assert.Contains("8 1", File.ReadAllLines(ioFile));
+        }
+
+        [Fact]
+        public void BothProxiesListTheScaleNames()
+        {
+            ScaleService_AsyncProxy async = new ScaleService_AsyncProxy(new BinMessage(), Channel());
+
+            Assert.Equal(new[] { "RZ", "RQ" }, CoScaleService.Create(new BinMessage(), Channel()).GetScaleNames());
+            Assert.Equal(new[] { "RZ", "RQ" }, async.EndGetScaleNames(async.BeginGetScaleNames(null, null)));
+        }
+
+        [Fact]
+        public void SoapRequestGetsTheGross()
+        {
+            WebClient client = new WebClient();
+            client.Headers[HttpRequestHeader.ContentType] = "application/soap+xml; charset=utf-8";
+            string reply = client.UploadString(Url("soap"),
+                "<env:Envelope xmlns:env=\"http://www.w3.org/2003/05/soap-envelope\"><env:Body>"
+                + "<GetGross xmlns=\"urn:ScaleLibrary\" interface=\"ScaleService\"><ScaleName kind=\"AnsiString\">RQ</ScaleName></GetGross>"
+                + "</env:Body></env:Envelope>");
+
+            XElement result = XDocument.Parse(reply).Descendants().Single(e => e.Name.LocalName == "Result");
+            Assert.Equal("Double", (string)result.Attribute("kind"));
+            Assert.Equal(300, (double)result);
+        }
+
+        [Fact]
+        public void UnknownScaleGivesMinusOne()
+        {
+            Assert.Equal(-1, ScaleServiceClient.GetGross("NOPE"));
+        }
+
+        [Fact]
+        public void NoServerCannotConnect()
+        {
+            int closed = FreePort();
+            UseServer(closed);
+
+            Exception error = Assert.Throws<Exception>(() => ScaleServiceClient.GetGross("A"));
+            Assert.Equal(string.Format("Cannot connect to server: http://localhost:{0}/bin", closed), error.Message);
+        }
+    }
+}
