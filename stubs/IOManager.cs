@@ -58,7 +58,7 @@ namespace ManagedFramework.Device.IO
             Dictionary<string, bool> states = new Dictionary<string, bool>();
             if (File.Exists(FileName))
             {
-                foreach (string line in File.ReadAllLines(FileName))
+                foreach (string line in DeviceFile.ReadAllLines(FileName))
                 {
                     string[] parts = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                     if (parts.Length > 1)
@@ -81,7 +81,7 @@ namespace ManagedFramework.Device.IO
         {
             lock (_Lock)
             {
-                List<string> lines = File.Exists(FileName) ? new List<string>(File.ReadAllLines(FileName)) : new List<string>();
+                List<string> lines = File.Exists(FileName) ? new List<string>(DeviceFile.ReadAllLines(FileName)) : new List<string>();
                 string text = id + (state ? " 1" : " 0");
                 int index = lines.FindIndex(l => l.Trim().Split(' ', '\t')[0] == id);
                 if (index < 0)

@@ -48,7 +48,7 @@ namespace CbScale
             string fileName = Environment.GetEnvironmentVariable("SCALES_FILE") ?? "scales.txt";
             if (!File.Exists(fileName))
                 return readings;
-            foreach (string line in File.ReadAllLines(fileName))
+            foreach (string line in DeviceFile.ReadAllLines(fileName))
             {
                 string[] parts = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length < 4)

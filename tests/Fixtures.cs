@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using SeltaTro.Controls;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -27,12 +31,33 @@ namespace SeltaTro.Tests
 
         public static void Scales(string lines)
         {
-            File.WriteAllText(Path.Combine(Folder, "scales.txt"), lines);
+            Write("scales.txt", lines);
         }
 
         public static void Inputs(string lines)
         {
-            File.WriteAllText(Path.Combine(Folder, "io.txt"), lines);
+            Write("io.txt", lines);
+        }
+
+        /// <summary>
+        /// The program may be writing the file too (outputs); a write that meets it is tried again.
+        /// </summary>
+        static void Write(string name, string lines)
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    File.WriteAllText(Path.Combine(Folder, name), lines);
+                    return;
+                }
+                catch (IOException)
+                {
+                    if (attempt == 20)
+                        throw;
+                    Thread.Sleep(10);
+                }
+            }
         }
 
         /// <summary>
@@ -49,6 +74,73 @@ namespace SeltaTro.Tests
                 Thread.Sleep(10);
             }
             return true;
+        }
+    }
+
+    /// <summary>
+    /// Finds and presses what a person would on the screens.
+    /// </summary>
+    public static class Screen
+    {
+        static readonly MethodInfo OnClick = typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        /// <summary>
+        /// Every control under parent, nearest first.
+        /// </summary>
+        public static IEnumerable<Control> All(Control parent)
+        {
+            Queue<Control> queue = new Queue<Control>();
+            queue.Enqueue(parent);
+            while (queue.Count > 0)
+            {
+                foreach (Control child in queue.Dequeue().Controls)
+                {
+                    yield return child;
+                    queue.Enqueue(child);
+                }
+            }
+        }
+
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return All(parent).OfType<T>().First(c => c.Name == name);
+        }
+
+        public static void Press(Control parent, string caption)
+        {
+            OnClick.Invoke(All(parent).OfType<ImageButton>().First(b => b.Text == caption), new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Runs show, which opens a modal form of type T; once that form is up, act runs on it
+        /// (and should close it). A failure in act closes the form and is thrown here.
+        /// </summary>
+        public static void Answer<T>(Action show, Action<T> act) where T : Form
+        {
+            Exception failure = null;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 300 })
+            {
+                timer.Tick += delegate
+                {
+                    T form = Application.OpenForms.OfType<T>().FirstOrDefault();
+                    if (form == null)
+                        return;
+                    timer.Stop();
+                    try
+                    {
+                        act(form);
+                    }
+                    catch (Exception error)
+                    {
+                        failure = error;
+                        form.Close();
+                    }
+                };
+                timer.Start();
+                show();
+            }
+            if (failure != null)
+                throw failure;
         }
     }
 }
