@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using SeltaTro.Controls;
 using SeltaTro.Forms;
@@ -15,70 +14,22 @@ namespace SeltaTro.Tests
     [Collection("Device")]
     public class ScreenTests
     {
-        static readonly MethodInfo OnClick = typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
-
         public ScreenTests()
         {
             Device.Scales("A 0 kg 60000\n");
         }
 
         /// <summary>
-        /// Every control under parent, nearest first.
-        /// </summary>
-        static IEnumerable<Control> All(Control parent)
-        {
-            Queue<Control> queue = new Queue<Control>();
-            queue.Enqueue(parent);
-            while (queue.Count > 0)
-            {
-                foreach (Control child in queue.Dequeue().Controls)
-                {
-                    yield return child;
-                    queue.Enqueue(child);
-                }
-            }
-        }
-
-        static T Find<T>(Control parent, string name) where T : Control
-        {
-            return All(parent).OfType<T>().First(c => c.Name == name);
-        }
-
-        static void Press(Form form, string caption)
-        {
-            OnClick.Invoke(All(form).OfType<ImageButton>().First(b => b.Text == caption), new object[] { EventArgs.Empty });
-        }
-
-        /// <summary>
         /// Shows panel through PopupDlg; once the window is up, act runs on the panel and then the
         /// button caption is pressed.
         /// </summary>
-        static DialogResult Show(PopupPanel panel, Action act, string caption = "OK")
+        static void Show(PopupPanel panel, Action act, string caption = "OK")
         {
-            Exception failure = null;
-            using (Timer timer = new Timer { Interval = 300 })
+            Screen.Answer<PopupDlg>(() => PopupDlg.ShowPanel(panel), form =>
             {
-                timer.Tick += delegate
-                {
-                    timer.Stop();
-                    Form form = Application.OpenForms.OfType<PopupDlg>().Single();
-                    try
-                    {
-                        act();
-                        Press(form, caption);
-                    }
-                    catch (Exception error)
-                    {
-                        failure = error;
-                        form.Close();
-                    }
-                };
-                timer.Start();
-                DialogResult result = PopupDlg.ShowPanel(panel);
-                if (failure != null)
-                    throw failure;
-                return result;
-            }
+                act();
+                Screen.Press(form, caption);
+            });
         }
 
         [Fact]
@@ -92,9 +43,9 @@ namespace SeltaTro.Tests
                     {
                         Show(settings, () =>
                         {
-                            foreach (CheckBox box in All(settings).OfType<CheckBox>())
+                            foreach (CheckBox box in Screen.All(settings).OfType<CheckBox>())
                                 box.Checked = box.Name == "checkBoxZero";
-                            Find<EditBox>(settings, "editBoxZeroPercent").Text = "5";
+                            Screen.Find<EditBox>(settings, "editBoxZeroPercent").Text = "5";
                         });
                     }
                     Assert.Equal(5, ScaleButtonSettings.ZeroPercent);
@@ -116,24 +67,24 @@ namespace SeltaTro.Tests
             using (ScaleControl scale = new ScaleControl { Name = "ScreenScale" })
             {
                 using (ucRemoteCommands remote = new ucRemoteCommands())
-                    Show(remote, () => Find<IOComboBox>(remote, "ZeroCombo").Value = "IN7");
+                    Show(remote, () => Screen.Find<IOComboBox>(remote, "ZeroCombo").Value = "IN7");
                 using (ucRemoteCommands remote = new ucRemoteCommands())
-                    Show(remote, () => Assert.Equal("IN7", Find<IOComboBox>(remote, "ZeroCombo").Value), "CANCEL");
+                    Show(remote, () => Assert.Equal("IN7", Screen.Find<IOComboBox>(remote, "ZeroCombo").Value), "CANCEL");
 
-                Func<IOSettings, IOControl> io = panel => All(panel).OfType<IOControl>().Single(c => c.KeyName == "ScreenScale");
+                Func<IOSettings, IOControl> io = panel => Screen.All(panel).OfType<IOControl>().Single(c => c.KeyName == "ScreenScale");
                 using (IOSettings settings = new IOSettings())
                     Show(settings, () =>
                     {
-                        Find<EditBox>(io(settings), "editBoxEntryMessage").Text = "Drive on";
-                        Find<EditBox>(io(settings), "editBoxWeightThreshold").Text = "750";
-                        Find<CheckBox>(io(settings), "cbInvert").Checked = true;
+                        Screen.Find<EditBox>(io(settings), "editBoxEntryMessage").Text = "Drive on";
+                        Screen.Find<EditBox>(io(settings), "editBoxWeightThreshold").Text = "750";
+                        Screen.Find<CheckBox>(io(settings), "cbInvert").Checked = true;
                     });
                 using (IOSettings settings = new IOSettings())
                     Show(settings, () =>
                     {
-                        Assert.Equal("Drive on", Find<EditBox>(io(settings), "editBoxEntryMessage").Text);
-                        Assert.Equal("750", Find<EditBox>(io(settings), "editBoxWeightThreshold").Text);
-                        Assert.True(Find<CheckBox>(io(settings), "cbInvert").Checked);
+                        Assert.Equal("Drive on", Screen.Find<EditBox>(io(settings), "editBoxEntryMessage").Text);
+                        Assert.Equal("750", Screen.Find<EditBox>(io(settings), "editBoxWeightThreshold").Text);
+                        Assert.True(Screen.Find<CheckBox>(io(settings), "cbInvert").Checked);
                     }, "CANCEL");
 
                 Func<TxSettings, TransmitSettings> tx = panel => panel.Controls.OfType<TransmitSettings>().Single(c => c.KeyName == "ScreenScale");
@@ -143,14 +94,14 @@ namespace SeltaTro.Tests
                     using (TxSettings settings = new TxSettings())
                         Show(settings, () =>
                         {
-                            Find<EditBox>(tx(settings), "editBox1").Text = "W={VAR(\"GROSS\")}";
-                            Find<EditBox>(tx(settings), "editBox4").Text = "R1";
+                            Screen.Find<EditBox>(tx(settings), "editBox1").Text = "W={VAR(\"GROSS\")}";
+                            Screen.Find<EditBox>(tx(settings), "editBox4").Text = "R1";
                         });
                     using (TxSettings settings = new TxSettings())
                         Show(settings, () =>
                         {
-                            Assert.Equal("W={VAR(\"GROSS\")}", Find<EditBox>(tx(settings), "editBox1").Text.TrimEnd());
-                            Assert.Equal("R1", Find<EditBox>(tx(settings), "editBox4").Text);
+                            Assert.Equal("W={VAR(\"GROSS\")}", Screen.Find<EditBox>(tx(settings), "editBox1").Text.TrimEnd());
+                            Assert.Equal("R1", Screen.Find<EditBox>(tx(settings), "editBox4").Text);
                         }, "CANCEL");
                 }
                 finally
@@ -191,16 +142,10 @@ namespace SeltaTro.Tests
         [Fact]
         public void MessagePressedBeforeTheCountdownAnswersThatButton()
         {
-            using (Timer timer = new Timer { Interval = 300 })
-            {
-                timer.Tick += delegate
-                {
-                    timer.Stop();
-                    Press(Application.OpenForms.OfType<MessageDialog>().Single(), "OK");
-                };
-                timer.Start();
-                Assert.Equal("OK", MessageDialog.ShowMessage("Zero Scale", "Please clear the scale", 5, 1, "OK", "CANCEL").Caption);
-            }
+            string answer = null;
+            Screen.Answer<MessageDialog>(() => answer = MessageDialog.ShowMessage("Zero Scale", "Please clear the scale", 5, 1, "OK", "CANCEL").Caption,
+                dialog => Screen.Press(dialog, "OK"));
+            Assert.Equal("OK", answer);
         }
     }
 }

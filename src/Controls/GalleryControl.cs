@@ -7,22 +7,18 @@ using System.Windows.Forms;
 namespace SeltaTro.Controls
 {
     /// <summary>
-    /// One cell of a GalleryControl: a caption under an image (Image, or ImageIndex in the
-    /// gallery's Images). Selected is kept only while the gallery has MultiSelect.
+    /// One cell of a GalleryControl: a caption under an image.
     /// </summary>
     public class GalleryItem
     {
         public string Caption;
         public Image Image;
-        public int ImageIndex = -1;
-        public bool Selected;
-        public object Tag;
     }
 
     /// <summary>
     /// Shows Items as a grid of Rows x Columns buttons, one page at a time. When there are more
     /// items than cells, a strip at the bottom holds a left and a right arrow that turn the pages.
-    /// A click on a cell raises ItemClicked (with MultiSelect it also toggles the item's Selected).
+    /// A click on a cell raises ItemClicked.
     /// </summary>
     public class GalleryControl : Control
     {
@@ -198,7 +194,7 @@ namespace SeltaTro.Controls
                 int index = SelectedPage * CellsPerPage + slot;
                 if (index >= Items.Count)
                     break;
-                PaintItem(g, Items[index], CellBounds(slot), index == _Pressed || (MultiSelect && Items[index].Selected));
+                PaintItem(g, Items[index], CellBounds(slot), index == _Pressed);
             }
             if (Items.Count > CellsPerPage)
             {
@@ -213,8 +209,6 @@ namespace SeltaTro.Controls
             Color face = pressed ? ButtonColorPressed : ButtonColor;
             ImageButton.DrawFace(g, bounds, 8, face, face, ButtonBorderWidth > 0 ? ButtonBorderColor : Color.Transparent, pressed);
             Image image = item.Image;
-            if (image == null && Images != null && item.ImageIndex >= 0 && item.ImageIndex < Images.Images.Count)
-                image = Images.Images[item.ImageIndex];
             Rectangle text = bounds;
             if (image != null)
             {
@@ -273,8 +267,6 @@ namespace SeltaTro.Controls
             else
             {
                 GalleryItem item = Items[pressed];
-                if (MultiSelect)
-                    item.Selected = !item.Selected;
                 Refresh();
                 if (ItemClicked != null)
                     ItemClicked(this, item);

@@ -19,11 +19,10 @@ namespace SeltaTro.Controls
             Green
         }
 
-        /// <summary>Standard: the lamps one above the other, red at the top; Horizontal: side by side, red at the left.</summary>
+        /// <summary>Standard: the lamps one above the other, red at the top.</summary>
         public enum LightStyle
         {
-            Standard,
-            Horizontal
+            Standard
         }
 
         private static readonly Color[] Lamps = { Color.Red, Color.Gold, Color.Lime };
@@ -74,19 +73,15 @@ namespace SeltaTro.Controls
             {
                 g.FillPath(brush, path);
             }
-            bool vertical = _Style == LightStyle.Standard;
-            int cell = (vertical ? Height : Width) / 3;
-            int d = Math.Min(cell, vertical ? Width : Height) * 4 / 5;
+            int cell = Height / 3;
+            int d = Math.Min(cell, Width) * 4 / 5;
             for (int i = 0; i < 3; i++)
             {
-                int along = cell * i + (cell - d) / 2;
-                int across = ((vertical ? Width : Height) - d) / 2;
                 Color color = Lamps[i];
                 if (_State != (LightState)(i + 1)) color = Color.FromArgb(color.R / 4, color.G / 4, color.B / 4);
                 using (SolidBrush brush = new SolidBrush(color))
                 {
-                    if (vertical) g.FillEllipse(brush, across, along, d, d);
-                    else g.FillEllipse(brush, along, across, d, d);
+                    g.FillEllipse(brush, (Width - d) / 2, cell * i + (cell - d) / 2, d, d);
                 }
             }
         }
