@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -83,6 +84,10 @@ namespace SeltaTro.Tests
     public static class Screen
     {
         static readonly MethodInfo OnClick = typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
+        static readonly MethodInfo MouseDown = typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic);
+        static readonly MethodInfo MouseUp = typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic);
+        static readonly MethodInfo KeyBounds = typeof(CustomKeyboard).GetMethod("KeyBounds", BindingFlags.Instance | BindingFlags.NonPublic);
+        static readonly MethodInfo CellBounds = typeof(GalleryControl).GetMethod("CellBounds", BindingFlags.Instance | BindingFlags.NonPublic);
 
         /// <summary>
         /// Every control under parent, nearest first.
@@ -112,17 +117,48 @@ namespace SeltaTro.Tests
         }
 
         /// <summary>
+        /// Presses and releases the mouse at the middle of bounds, as a finger on the screen does.
+        /// </summary>
+        static void Touch(Control control, Rectangle bounds)
+        {
+            MouseEventArgs touch = new MouseEventArgs(MouseButtons.Left, 1, bounds.Left + bounds.Width / 2, bounds.Top + bounds.Height / 2, 0);
+            MouseDown.Invoke(control, new object[] { touch });
+            MouseUp.Invoke(control, new object[] { touch });
+        }
+
+        public static void PressKey(CustomKeyboard keyboard, string caption)
+        {
+            KeyboardKey key = keyboard.Keys.Single(k => k.Caption == caption);
+            Touch(keyboard, (Rectangle)KeyBounds.Invoke(keyboard, new object[] { key }));
+        }
+
+        public static void PressItem(GalleryControl gallery, string caption)
+        {
+            int index = gallery.Items.FindIndex(i => i.Caption == caption);
+            gallery.SelectedPage = index / (gallery.Rows * gallery.Columns);
+            Touch(gallery, (Rectangle)CellBounds.Invoke(gallery, new object[] { index % (gallery.Rows * gallery.Columns) }));
+        }
+
+        /// <summary>
         /// Runs show, which opens a modal form of type T; once that form is up, act runs on it
         /// (and should close it). A failure in act closes the form and is thrown here.
         /// </summary>
         public static void Answer<T>(Action show, Action<T> act) where T : Form
+        {
+            Answer(show, act, form => true);
+        }
+
+        /// <summary>
+        /// As Answer, for the open form of type T that which picks.
+        /// </summary>
+        public static void Answer<T>(Action show, Action<T> act, Func<T, bool> which) where T : Form
         {
             Exception failure = null;
             using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 300 })
             {
                 timer.Tick += delegate
                 {
-                    T form = Application.OpenForms.OfType<T>().FirstOrDefault();
+                    T form = Application.OpenForms.OfType<T>().FirstOrDefault(which);
                     if (form == null)
                         return;
                     timer.Stop();

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using ManagedFramework.Device.IO;
 using SeltaTro.Controls;
@@ -15,9 +14,6 @@ namespace SeltaTro.Tests
     [Collection("Device")]
     public class ScaleControlTests
     {
-        static readonly MethodInfo MouseDown = typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic);
-        static readonly MethodInfo MouseUp = typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic);
-
         /// <summary>
         /// A ScaleControl on a shown form, reading scale from the device file as its settings say.
         /// </summary>
@@ -36,20 +32,9 @@ namespace SeltaTro.Tests
             control.FindForm().Dispose();
         }
 
-        /// <summary>
-        /// Presses a key of the control's keyboard where it is painted.
-        /// </summary>
         static void PressKey(ScaleControl control, string caption)
         {
-            CustomKeyboard keyboard = control.Controls.OfType<CustomKeyboard>().Single();
-            KeyboardKey key = keyboard.Keys.Single(k => k.Caption == caption);
-            int width = (keyboard.ClientSize.Width - keyboard.Spacing * (keyboard.Columns + 1)) / keyboard.Columns;
-            int height = (keyboard.ClientSize.Height - keyboard.Spacing * (keyboard.Rows + 1)) / keyboard.Rows;
-            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1,
-                keyboard.Spacing + key.Column * (width + keyboard.Spacing) + width / 2,
-                keyboard.Spacing + key.Row * (height + keyboard.Spacing) + height / 2, 0);
-            MouseDown.Invoke(keyboard, new object[] { click });
-            MouseUp.Invoke(keyboard, new object[] { click });
+            Screen.PressKey(control.Controls.OfType<CustomKeyboard>().Single(), caption);
         }
 
         static string Message()
@@ -156,6 +141,37 @@ namespace SeltaTro.Tests
             }
             finally
             {
+                Close(control);
+            }
+        }
+
+        [Fact]
+        public void TareKeyOffersAutoManualAndClear()
+        {
+            Device.Scales("K 400 kg 60000\n");
+            ScaleControl control = Shown("tare", "K");
+            try
+            {
+                control.Start();
+                Func<string, float> choose = caption =>
+                {
+                    Screen.Answer<MessageDialog>(() => PressKey(control, "Tare"), dialog => Screen.Press(dialog, caption));
+                    return CbScale.ScaleDevice.GetTare("K").fValue;
+                };
+                Assert.Equal(400f, choose("Auto Tare"));
+                Assert.Equal(0f, choose("Clear Tare"));
+                // Manual asks for the new tare (it reaches the device on the terminal only).
+                string asked = null;
+                Screen.Answer<KeyboardDialog>(() => choose("Manual"), keys =>
+                {
+                    asked = string.Join("|", Screen.All(keys).OfType<Label3D>().Select(l => l.Text));
+                    Screen.Press(keys, "CANCEL");
+                });
+                Assert.Contains("New Tare", asked);
+            }
+            finally
+            {
+                CbScale.ScaleDevice.ClearTare("K");
                 Close(control);
             }
         }

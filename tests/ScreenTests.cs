@@ -2,6 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using SeltaTro.Controls;
 using SeltaTro.Forms;
@@ -111,23 +115,174 @@ namespace SeltaTro.Tests
             }
         }
 
-        [Fact]
-        public void AdminListsWhatTheLevelMaySee()
+        /// <summary>
+        /// A scale control made as the terminal makes its scales: its constructor registers the
+        /// admin entries and the external password. Made once, as the terminal does.
+        /// </summary>
+        static readonly Lazy<ScaleControl> TerminalScale = new Lazy<ScaleControl>(() =>
         {
-            AdminDialog.RegisterCallback("ScreenTests", "Calibrate", AdminGroup.Calibration, null, item => { });
-            AdminDialog.RegisterCallback("ScreenTests", "Calibrate", AdminGroup.Administrator, null, item => { });
-            AdminDialog.RegisterPanel(typeof(ucRemoteCommands));
-            AdminDialog.RegisterPanel(typeof(TxSettings));
-            Func<AdminGroup, string[]> captions = level => AdminDialog.GetItems(level).Select(i => i.Caption).ToArray();
+            using (Terminal.Mode())
+                return new ScaleControl { Name = "terminalScale" };
+        });
 
-            Assert.Contains("Remote Inputs", captions(AdminGroup.Group));
-            Assert.DoesNotContain("Calibrate", captions(AdminGroup.Group));
-            Assert.Contains("Calibrate", captions(AdminGroup.Calibration));
-            Assert.DoesNotContain("Remote Inputs", captions(AdminGroup.Calibration));
-            // SuperAdmin sees every entry once; the hidden Transmits panel is left out for all.
-            Assert.Equal(1, captions(AdminGroup.SuperAdmin).Count(c => c == "Calibrate"));
-            Assert.Contains("Remote Inputs", captions(AdminGroup.SuperAdmin));
-            Assert.DoesNotContain("Transmits", captions(AdminGroup.SuperAdmin));
+        static string[] Captions(GalleryControl gallery)
+        {
+            return gallery.Items.Select(i => i.Caption).ToArray();
+        }
+
+        [Fact]
+        public void AdminShowsTheScaleEntriesOfEachLevel()
+        {
+            ScaleControl scale = TerminalScale.Value;
+            Func<AdminGroup, string[]> captions = level => AdminDialog.GetItems(level).Select(i => i.Caption).ToArray();
+            Assert.Equal(new[] { "Configuration", "Metro", "Diagnostics", "Events", "Buttons", "Zero Timer", "Zero Scale", "Remote Inputs" },
+                captions(AdminGroup.SuperAdmin));
+            Assert.Equal(new[] { "Remote Inputs" }, captions(AdminGroup.Group));
+            Assert.Empty(captions(AdminGroup.Calibration));
+
+            // An entry runs its callback: the zero timer is asked for and kept within 60 seconds.
+            string[] shown = null;
+            try
+            {
+                Screen.Answer<AdminDialog>(() => AdminDialog.ShowAdmin(AdminGroup.Administrator), admin =>
+                {
+                    GalleryControl gallery = Screen.All(admin).OfType<GalleryControl>().Single();
+                    shown = Captions(gallery);
+                    Screen.Answer<KeyboardDialog>(() => Screen.PressItem(gallery, "Zero Timer"), keys =>
+                    {
+                        Screen.Find<EditBox>(keys, "editBox1").Text = "90";
+                        Screen.Press(keys, "OK");
+                    });
+                    Screen.Press(admin, "CLOSE");
+                });
+                Assert.Equal(new[] { "Buttons", "Zero Timer", "Zero Scale" }, shown);
+                Assert.Equal(60, LocalSettings.ReadInt("Zero", "Timer", 0));
+            }
+            finally
+            {
+                LocalSettings.WriteInt("Zero", "Timer", 0);
+                scale.Stop();
+            }
+        }
+
+        [Fact]
+        public void LogoButtonOpensTheAdminScreensOrTheScalesForm()
+        {
+            ScaleControl scale = TerminalScale.Value;
+            LocalSettings.WriteString("Passwords", "Administrator", "2468");
+            using (Form host = new Form())
+            {
+                host.Controls.Add(new LogoButton { Text = "LOGO" });
+                Action<string> enter = password => Screen.Answer<PasswordDialog>(() => Screen.Press(host, "LOGO"), dialog =>
+                {
+                    Screen.Find<EditBox>(dialog, "editBox1").Text = password;
+                    Screen.Press(dialog, "OK");
+                });
+
+                string[] shown = null;
+                Screen.Answer<AdminDialog>(() => enter("2468"), admin =>
+                {
+                    shown = Captions(Screen.All(admin).OfType<GalleryControl>().Single());
+                    Screen.Press(admin, "CLOSE");
+                });
+                Assert.Equal(new[] { "Buttons", "Zero Timer", "Zero Scale" }, shown);
+
+                enter("6837");
+                frmScales scales = Application.OpenForms.OfType<frmScales>().Single();
+                Assert.True(scales.Visible);
+                Screen.Press(scales, "CLOSE");
+                Assert.False(scales.Visible);
+            }
+        }
+
+        [Fact]
+        public void NtepMenuOpensTheVendorScreens()
+        {
+            using (Form host = new Form())
+            using (ScaleControl scale = new ScaleControl { Name = "ntep", Dock = DockStyle.Fill })
+            {
+                host.Controls.Add(scale);
+                host.Show();
+                scale.ShowNTEP = true;
+                List<string> opened = new List<string>();
+                Screen.Answer<PopupDlg>(() => Screen.PressKey(scale.Controls.OfType<CustomKeyboard>().Single(), ""), popup =>
+                {
+                    GalleryControl gallery = Screen.All(popup).OfType<GalleryControl>().Single();
+                    foreach (string caption in Captions(gallery))
+                        Screen.Answer<Form>(() => Screen.PressItem(gallery, caption), screen =>
+                        {
+                            opened.Add(screen.Text);
+                            screen.Close();
+                        }, form => form.Modal && !(form is PopupDlg));
+                    Screen.Press(popup, "CANCEL");
+                });
+                Assert.Equal(new[] { "Events", "Diagnostic", "Metro Info", "Event Logger" }, opened);
+            }
+        }
+
+        [Fact]
+        public void ErrorDialogSendsTheErrorByMail()
+        {
+            TcpListener smtp = new TcpListener(IPAddress.Loopback, 0);
+            smtp.Start();
+            Environment.SetEnvironmentVariable("SMTP_HOST", "localhost");
+            Environment.SetEnvironmentVariable("SMTP_PORT", ((IPEndPoint)smtp.LocalEndpoint).Port.ToString());
+            string mail = null;
+            Thread server = new Thread(() => mail = Receive(smtp)) { IsBackground = true };
+            server.Start();
+            try
+            {
+                string reply = null;
+                Screen.Answer<ErrorDialog>(() => ErrorDialog.ShowError("Scale not stable"), error =>
+                {
+                    Screen.Answer<MessageDialog>(() => Screen.Press(error, "SEND"), message =>
+                    {
+                        reply = string.Join("|", Screen.All(message).OfType<Label3D>().Select(l => l.Text));
+                        Screen.Press(message, "OK");
+                    });
+                    Screen.Press(error, "OK");
+                });
+                Assert.Contains("Message sent", reply);
+                Assert.True(server.Join(5000));
+                Assert.Contains("Scale not stable", mail);
+            }
+            finally
+            {
+                smtp.Stop();
+            }
+        }
+
+        /// <summary>
+        /// A mail server of the plainest kind: takes one mail and gives back its text.
+        /// </summary>
+        static string Receive(TcpListener listener)
+        {
+            using (TcpClient client = listener.AcceptTcpClient())
+            using (StreamReader reader = new StreamReader(client.GetStream()))
+            using (StreamWriter writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+            {
+                StringBuilder data = null;
+                string mail = null;
+                writer.WriteLine("220 localhost");
+                for (string line = reader.ReadLine(); line != null && !line.StartsWith("QUIT"); line = reader.ReadLine())
+                {
+                    if (data == null)
+                    {
+                        data = line.StartsWith("DATA") ? new StringBuilder() : null;
+                        writer.WriteLine(data == null ? "250 OK" : "354 Go on");
+                    }
+                    else if (line == ".")
+                    {
+                        mail = data.ToString();
+                        data = null;
+                        writer.WriteLine("250 OK");
+                    }
+                    else
+                        data.AppendLine(line);
+                }
+                writer.WriteLine("221 Bye");
+                return mail;
+            }
         }
 
         [Fact]

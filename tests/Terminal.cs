@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Windows.Forms;
 
 namespace SeltaTro.Tests
 {
@@ -14,6 +15,8 @@ namespace SeltaTro.Tests
 
         Terminal()
         {
+            // Windows Forms picks its platform driver once, on first use: let it see this one.
+            Application.DoEvents();
             saved = Environment.OSVersion;
             Field.SetValue(null, new OperatingSystem(PlatformID.WinCE, new Version(6, 0)));
         }
