@@ -1,8 +1,6 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Xml.Linq;
 using RemObjects.SDK;
 using SeltaTro.Scales;
@@ -11,22 +9,18 @@ using Xunit;
 namespace SeltaTro.Tests
 {
     /// <summary>
-    /// A ScaleServer on a free port, serving the scales and I/O of temporary device files.
+    /// A ScaleServer on a free port, serving the scales and I/O of the device files.
     /// </summary>
     [Collection("Device")]
     public class RemoteServiceTests : IDisposable
     {
-        readonly string scalesFile = Path.GetTempFileName();
-        readonly string ioFile = Path.GetTempFileName();
-        readonly int port = FreePort();
+        readonly int port = Device.FreePort();
         readonly ScaleServer server;
 
         public RemoteServiceTests()
         {
-            File.WriteAllText(scalesFile, "RZ 1250 kg 60000\nRQ 300 kg 30000\n");
-            File.WriteAllText(ioFile, "7 1\n");
-            Environment.SetEnvironmentVariable("SCALES_FILE", scalesFile);
-            Environment.SetEnvironmentVariable("IO_FILE", ioFile);
+            Device.Scales("RZ 1250 kg 60000\nRQ 300 kg 30000\n");
+            Device.Inputs("7 1\n");
             server = new ScaleServer();
             server.ListenPort = port;
             server.Start();
@@ -37,17 +31,6 @@ namespace SeltaTro.Tests
         {
             UseServer(0);
             server.Stop();
-            File.Delete(scalesFile);
-            File.Delete(ioFile);
-        }
-
-        static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         // ScaleServiceClient keeps its channel until Disconnect, which throws when never connected.
@@ -80,7 +63,7 @@ namespace SeltaTro.Tests
         public void ClientWeighsZeroesTaresAndSetsOutputs()
         {
             ScaleServiceClient.ZeroScale("RZ");
-            File.WriteAllText(scalesFile, "RZ 1400 kg 60000\n");
+            Device.Scales("RZ 1400 kg 60000\n");
             ScaleServiceClient.SetTare("RZ", 50);
 
             Assert.Equal(150, ScaleServiceClient.GetGross("RZ"));
@@ -91,7 +74,7 @@ namespace SeltaTro.Tests
             Assert.True(ScaleServiceClient.ReadInput("7"));
             Assert.False(ScaleServiceClient.ReadInput("8"));
             ScaleServiceClient.SetOutput("8", true);
-            Assert.Contains("8 1", File.ReadAllLines(ioFile));
+            Assert.True(ManagedFramework.Device.IO.IOManager.GetInput("8"));
         }
 
         [Fact]
@@ -127,7 +110,7 @@ namespace SeltaTro.Tests
         [Fact]
         public void NoServerCannotConnect()
         {
-            int closed = FreePort();
+            int closed = Device.FreePort();
             UseServer(closed);
 
             Exception error = Assert.Throws<Exception>(() => ScaleServiceClient.GetGross("A"));

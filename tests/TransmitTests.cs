@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using CbScale;
@@ -34,15 +33,6 @@ namespace SeltaTro.Tests
             BaseTransmit.RegisterExtension(new ScalePrintFunctions());
         }
 
-        static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         /// <summary>
         /// Reads from the client, keeping the message loop going, until the text read holds length characters.
         /// </summary>
@@ -61,7 +51,7 @@ namespace SeltaTro.Tests
         [Fact]
         public void ScaleControlSendsLightAndGrossOnServerPort()
         {
-            int port = FreePort();
+            int port = Device.FreePort();
             LocalSettings.WriteString("scaleTx", "Mode", "SERVER");
             LocalSettings.WriteInt("scaleTx", "Port", port);
             using (ScaleControl control = new ScaleControl { Name = "scaleTx", AutoChangeLight = false })
@@ -121,7 +111,7 @@ namespace SeltaTro.Tests
         [Fact]
         public void PrintWritesEachCopyAndListenAnswersData()
         {
-            int port = FreePort();
+            int port = Device.FreePort();
             using (CustomTransmit transmit = new CustomTransmit { Mode = UniPort.PortMode.Server, ServerPort = port, Port = port, Listen = true, TxFormat = "ready", EndOfLine = '\n' })
             using (TcpClient client = new TcpClient())
             {

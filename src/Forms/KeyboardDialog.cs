@@ -12,7 +12,7 @@ namespace SeltaTro.Forms
         private SeltaTro.Controls.ImageButton imageButton1;
         private SeltaTro.Controls.ImageButton imageButton2;
         private SeltaTro.Controls.Label3D label3D1;
-        private SeltaTro.Controls.EditBox editBox1;
+        protected SeltaTro.Controls.EditBox editBox1;
         /// <summary>
         /// Required designer variable.
         /// </summary>
@@ -53,13 +53,21 @@ namespace SeltaTro.Forms
         private static DialogResult GetValue(string caption, ref string text, bool integer)
         {
             KeyboardDialog kd = new KeyboardDialog();
+            kd._Integer = integer;
+            kd.editBox1.DataType = integer ? SeltaTro.EditValueType.Integer : SeltaTro.EditValueType.Any;
+            return ShowEntry(kd, caption, ref text);
+        }
+
+        /// <summary>
+        /// Shows kd with caption and text until OK or CANCEL; on OK text takes what was entered.
+        /// </summary>
+        protected static DialogResult ShowEntry(KeyboardDialog kd, string caption, ref string text)
+        {
             try
             {
                 kd._Value = text;
-                kd._Integer = integer;
                 kd.Text = caption;
                 kd.label3D1.Text = caption;
-                kd.editBox1.DataType = integer ? SeltaTro.EditValueType.Integer : SeltaTro.EditValueType.Any;
                 kd.editBox1.Text = text;
                 DialogResult result = kd.ShowDialog();
                 if (result == DialogResult.OK)
@@ -73,6 +81,16 @@ namespace SeltaTro.Forms
             }
         }
 
+        /// <summary>
+        /// Whether OK may take the text: a whole number, or any number.
+        /// </summary>
+        protected virtual bool Valid(string text)
+        {
+            int i;
+            double d;
+            return _Integer ? int.TryParse(text, out i) : double.TryParse(text, out d);
+        }
+
         private void KeyboardDialog_Shown(object sender, EventArgs e)
         {
             editBox1.Focus();
@@ -84,9 +102,7 @@ namespace SeltaTro.Forms
         /// </summary>
         private void imageButton1_Click(object sender, EventArgs e)
         {
-            int i;
-            double d;
-            if (_Integer ? int.TryParse(editBox1.Text, out i) : double.TryParse(editBox1.Text, out d))
+            if (Valid(editBox1.Text))
             {
                 DialogResult = DialogResult.OK;
                 return;
