@@ -92,7 +92,6 @@ namespace SeltaTro.Tests
                     }, "CANCEL");
 
                 Func<TxSettings, TransmitSettings> tx = panel => panel.Controls.OfType<TransmitSettings>().Single(c => c.KeyName == "ScreenScale");
-                string template = "\\NAND_FLASH\\Extern\\Transmits\\ScreenScale.txt";
                 try
                 {
                     using (TxSettings settings = new TxSettings())
@@ -100,17 +99,25 @@ namespace SeltaTro.Tests
                         {
                             Screen.Find<EditBox>(tx(settings), "editBox1").Text = "W={VAR(\"GROSS\")}";
                             Screen.Find<EditBox>(tx(settings), "editBox4").Text = "R1";
+                            Screen.Find<ComboBox>(tx(settings), "comboMode").SelectedItem = "SERVER";
+                            Screen.Find<EditBox>(tx(settings), "editPort").Text = "4100";
                         });
+                    // The port keys are the ones the scale's transmit reads.
+                    Assert.Equal("SERVER", LocalSettings.ReadString("ScreenScale", "Mode", "COM"));
+                    Assert.Equal(4100, LocalSettings.ReadInt("ScreenScale", "Port", 0));
                     using (TxSettings settings = new TxSettings())
                         Show(settings, () =>
                         {
                             Assert.Equal("W={VAR(\"GROSS\")}", Screen.Find<EditBox>(tx(settings), "editBox1").Text.TrimEnd());
                             Assert.Equal("R1", Screen.Find<EditBox>(tx(settings), "editBox4").Text);
+                            Assert.Equal("SERVER", Screen.Find<ComboBox>(tx(settings), "comboMode").SelectedItem);
                         }, "CANCEL");
                 }
                 finally
                 {
-                    File.Delete(template);
+                    // Saving writes the template of every scale control there is.
+                    foreach (ScaleControl each in ScaleControl.Instances)
+                        File.Delete(string.Format("\\NAND_FLASH\\Extern\\Transmits\\{0}.txt", each.Name));
                 }
             }
         }
