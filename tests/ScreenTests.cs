@@ -173,6 +173,31 @@ namespace SeltaTro.Tests
         }
 
         [Fact]
+        public void RemoteInputsTareAndZeroTheScale()
+        {
+            ScaleControl scale = TerminalScale.Value;
+            LocalSettings.WriteString("Scale", "terminalScale", "RI");
+            LocalSettings.WriteString("Remote", "Tare", "IN5");
+            LocalSettings.WriteString("Remote", "Zero", "IN6");
+            Device.Scales("RI 30 kg 60000\n");
+            Device.Inputs("IN5 0\nIN6 0\n");
+            scale.Start();
+            try
+            {
+                Device.Inputs("IN5 1\nIN6 0\n");
+                Assert.True(Device.WaitFor(() => CbScale.ScaleDevice.GetTare("RI").fValue == 30f));
+                Device.Inputs("IN5 0\nIN6 1\n");
+                Assert.True(Device.WaitFor(() => CbScale.ScaleDevice.GetGross("RI").fValue == 0f));
+            }
+            finally
+            {
+                scale.Stop();
+                LocalSettings.WriteString("Remote", "Tare", string.Empty);
+                LocalSettings.WriteString("Remote", "Zero", string.Empty);
+            }
+        }
+
+        [Fact]
         public void LogoButtonOpensTheAdminScreensOrTheScalesForm()
         {
             ScaleControl scale = TerminalScale.Value;
