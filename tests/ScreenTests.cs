@@ -142,13 +142,15 @@ namespace SeltaTro.Tests
         {
             ScaleControl scale = TerminalScale.Value;
             Func<AdminGroup, string[]> captions = level => AdminDialog.GetItems(level).Select(i => i.Caption).ToArray();
-            Assert.Equal(new[] { "Configuration", "Metro", "Diagnostics", "Events", "Buttons", "Zero Timer", "Zero Scale", "Remote Inputs" },
-                captions(AdminGroup.SuperAdmin));
+            // Transmits (Calibration) and the photo eyes (Group) are hidden: SuperAdmin only.
+            Assert.Equal(new[] { "Configuration", "Metro", "Diagnostics", "Events", "Buttons", "Zero Timer", "Zero Scale", "Remote Inputs",
+                "Transmits", "Photo Eyes\r\n And \r\nStoplight" }, captions(AdminGroup.SuperAdmin));
             Assert.Equal(new[] { "Remote Inputs" }, captions(AdminGroup.Group));
             Assert.Empty(captions(AdminGroup.Calibration));
 
             // An entry runs its callback: the zero timer is asked for and kept within 60 seconds.
             string[] shown = null;
+            string[] names = ScaleControl.Instances.Select(s => s.Name).ToArray();
             try
             {
                 Screen.Answer<AdminDialog>(() => AdminDialog.ShowAdmin(AdminGroup.Administrator), admin =>
@@ -164,9 +166,39 @@ namespace SeltaTro.Tests
                 });
                 Assert.Equal(new[] { "Buttons", "Zero Timer", "Zero Scale" }, shown);
                 Assert.Equal(60, LocalSettings.ReadInt("Zero", "Timer", 0));
+
+                // The hidden panels open from the SuperAdmin list with the saved settings of each scale.
+                foreach (string name in names)
+                {
+                    LocalSettings.WriteString(name, "RED", "r" + name);
+                    LocalSettings.WriteString(name, "EntryMessage", "In " + name);
+                }
+                string[] red = null, entry = null;
+                Screen.Answer<AdminDialog>(() => AdminDialog.ShowAdmin(AdminGroup.SuperAdmin), admin =>
+                {
+                    GalleryControl gallery = Screen.All(admin).OfType<GalleryControl>().Single();
+                    Screen.Answer<PopupDlg>(() => Screen.PressItem(gallery, "Transmits"), popup =>
+                    {
+                        red = Screen.All(popup).OfType<TransmitSettings>().Select(t => Screen.Find<EditBox>(t, "editBox4").Text).ToArray();
+                        Screen.Press(popup, "CANCEL");
+                    });
+                    Screen.Answer<PopupDlg>(() => Screen.PressItem(gallery, "Photo Eyes\r\n And \r\nStoplight"), popup =>
+                    {
+                        entry = Screen.All(popup).OfType<IOControl>().Select(c => Screen.Find<EditBox>(c, "editBoxEntryMessage").Text).ToArray();
+                        Screen.Press(popup, "CANCEL");
+                    });
+                    Screen.Press(admin, "CLOSE");
+                });
+                Assert.Equal(names.Select(n => "r" + n), red);
+                Assert.Equal(names.Select(n => "In " + n), entry);
             }
             finally
             {
+                foreach (string name in names)
+                {
+                    LocalSettings.WriteString(name, "RED", "r");
+                    LocalSettings.WriteString(name, "EntryMessage", string.Empty);
+                }
                 LocalSettings.WriteInt("Zero", "Timer", 0);
                 scale.Stop();
             }

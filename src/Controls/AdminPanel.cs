@@ -1,8 +1,9 @@
 namespace SeltaTro.Controls
 {
     /// <summary>
-    /// A PopupPanel that AdminDialog lists for the users of its Mode (SuperAdmin sees them all),
-    /// unless it is Hidden. GroupName names the group of settings it belongs to.
+    /// A PopupPanel that AdminDialog lists for the users of its Mode (SuperAdmin sees them all);
+    /// a Hidden one is listed for SuperAdmin only. GroupName names the group of settings it
+    /// belongs to.
     /// </summary>
     public class AdminPanel : PopupPanel
     {

@@ -8,7 +8,8 @@ namespace SeltaTro.Forms
 {
     /// <summary>
     /// The admin window: a gallery of the callbacks and panels registered for one AdminGroup.
-    /// SuperAdmin sees them all; any other level sees those registered with that level.
+    /// SuperAdmin sees them all; any other level sees those registered with that level, but no
+    /// Hidden panel.
     /// </summary>
     public class AdminDialog : Form
     {
@@ -55,9 +56,10 @@ namespace SeltaTro.Forms
 
         /// <summary>
         /// The entries that level sees, callbacks first, in the order registered. Each panel type
-        /// is created to read its Caption, Icon, Mode and Hidden; hidden panels are left out. An
-        /// entry whose group and caption are already listed is left out, so a callback that
-        /// several scales, or several levels, register shows once and the first one runs.
+        /// is created to read its Caption, Icon, Mode and Hidden; a hidden panel is listed for
+        /// SuperAdmin only. An entry whose group and caption are already listed is left out, so a
+        /// callback that several scales, or several levels, register shows once and the first one
+        /// runs.
         /// </summary>
         public static List<AdminPageItem> GetItems(AdminGroup level)
         {
@@ -71,7 +73,7 @@ namespace SeltaTro.Forms
             {
                 using (AdminPanel panel = (AdminPanel)Activator.CreateInstance(type))
                 {
-                    if (!panel.Hidden && (level == AdminGroup.SuperAdmin || panel.Mode == level))
+                    if (level == AdminGroup.SuperAdmin || (!panel.Hidden && panel.Mode == level))
                     {
                         AdminPageItem item = new AdminPageItem();
                         item.Group = panel.GroupName;
