@@ -1,13 +1,14 @@
 // Stands in for the terminal vendor's ManagedFramework digital I/O library. A plain stand-in: the
 // states are kept in the text file named by IO_FILE (default io.txt in the current folder), a line
-// "ID 0" or "ID 1" each. While StatusChanged has handlers the file is polled every 100 ms and the
-// event is raised for each id whose state changed since the last poll; SetOutput's own writes are
-// not reported.
+// "ID 0" or "ID 1" each. While StatusChanged has handlers the file is polled every 100 ms by a
+// Windows Forms timer made at the first subscription, so the event is raised on the thread that
+// subscribed (the UI thread), for each id whose state changed since the last poll; SetOutput's own
+// writes are not reported.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Threading;
+using System.Windows.Forms;
 
 namespace ManagedFramework.Device.IO
 {
@@ -30,7 +31,10 @@ namespace ManagedFramework.Device.IO
                     if (_PollTimer == null)
                     {
                         _LastStates = ReadStates();
-                        _PollTimer = new Timer(Poll, null, 100, 100);
+                        _PollTimer = new Timer();
+                        _PollTimer.Interval = 100;
+                        _PollTimer.Tick += Poll;
+                        _PollTimer.Start();
                     }
                 }
             }
@@ -94,7 +98,7 @@ namespace ManagedFramework.Device.IO
             }
         }
 
-        private static void Poll(object unused)
+        private static void Poll(object sender, EventArgs e)
         {
             try
             {

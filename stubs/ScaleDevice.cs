@@ -187,7 +187,7 @@ namespace CbScale
         {
             Use(name, (r, s) =>
             {
-                s.Tare = double.Parse(value, CultureInfo.InvariantCulture) / Factor(r, s);
+                s.Tare = double.Parse(value, CultureInfo.CurrentCulture) / Factor(r, s);
                 s.Preset = true;
             });
         }

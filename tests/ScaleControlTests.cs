@@ -67,9 +67,19 @@ namespace SeltaTro.Tests
             LocalSettings.WriteString("eyes", "EntryMessage", "Drive on");
             LocalSettings.WriteString("eyes", "ExitMessage", "Drive off");
             Device.Scales("P 0 kg 60000\n");
-            ScaleControl control = Shown("eyes", "P");
+            ScaleControl control;
+            // On the terminal the control follows the inputs' changes through IOManager's event.
+            using (Terminal.Mode())
+                control = Shown("eyes", "P");
             try
             {
+                Device.Inputs("E1 0\nE2 0\n");
+                control.Start();
+                Device.Inputs("E1 1\nE2 0\n");
+                Assert.True(Device.WaitFor(() => Message() == "Drive on"));
+                Device.Inputs("E1 0\nE2 0\n");
+                Assert.True(Device.WaitFor(() => Message() == null));
+
                 Func<string, string> messageFor = inputs =>
                 {
                     control.Stop();
