@@ -247,49 +247,59 @@ namespace SeltaTro.Tests
             Func<Setpoint.SetpointMode, Setpoint.SetpointMode, double, double, string, Setpoint> add = (activate, deactivate, lo, hi, output) =>
             {
                 Setpoint setpoint = new Setpoint("T", activate, deactivate, hi, lo, 0, "S1", output);
-                setpoint.State = Setpoint.SetpointState.Deactivated;
                 control.Setpoints.Add(setpoint);
                 return setpoint;
             };
             Setpoint onInput = add(Setpoint.SetpointMode.OnInput, Setpoint.SetpointMode.Never, 0, 0, "O1");
             Setpoint onMotion = add(Setpoint.SetpointMode.OnMotion, Setpoint.SetpointMode.OnStable, 0, 0, "O2");
-            // Off the terminal the net weight reads 0: these hold or not on that value.
-            Setpoint above = add(Setpoint.SetpointMode.Above, Setpoint.SetpointMode.Never, 0, -1, null);
-            Setpoint notAbove = add(Setpoint.SetpointMode.Above, Setpoint.SetpointMode.Never, 0, 0, null);
-            Setpoint notBelow = add(Setpoint.SetpointMode.Below, Setpoint.SetpointMode.Never, 0, 5, null);
-            Setpoint between = add(Setpoint.SetpointMode.Between, Setpoint.SetpointMode.Never, 0, 0, null);
-            Setpoint outside = add(Setpoint.SetpointMode.Outside, Setpoint.SetpointMode.Never, 1, 2, null);
+            // The net weight is 100, then 200.
+            Setpoint above = add(Setpoint.SetpointMode.Above, Setpoint.SetpointMode.Never, 0, 150, "O3");
+            Setpoint aboveAtHi = add(Setpoint.SetpointMode.Above, Setpoint.SetpointMode.Never, 0, 200, null);
+            Setpoint below = add(Setpoint.SetpointMode.Below, Setpoint.SetpointMode.Never, 101, 0, null);
+            Setpoint notBelow = add(Setpoint.SetpointMode.Below, Setpoint.SetpointMode.Never, 100, 0, null);
+            Setpoint between = add(Setpoint.SetpointMode.Between, Setpoint.SetpointMode.Above, 100, 101, null);
+            Setpoint outside = add(Setpoint.SetpointMode.Outside, Setpoint.SetpointMode.Never, 99, 101, null);
             Setpoint never = add(Setpoint.SetpointMode.Never, Setpoint.SetpointMode.Never, 0, 0, null);
             int activated = 0, deactivated = 0;
             control.SetpointActivated += s => activated++;
             control.SetpointDeactivated += s => deactivated++;
+            Terminal terminal = Terminal.Mode();
             try
             {
                 control.Start();
-                Assert.True(Device.WaitFor(() => above.State == Setpoint.SetpointState.Activated));
-                Assert.Equal(Setpoint.SetpointState.Activated, between.State);
-                Assert.Equal(Setpoint.SetpointState.Activated, outside.State);
-                foreach (Setpoint setpoint in new[] { onInput, onMotion, notAbove, notBelow, never })
+                Assert.True(Device.WaitFor(() => between.State == Setpoint.SetpointState.Activated));
+                Assert.Equal(Setpoint.SetpointState.Activated, below.State);
+                foreach (Setpoint setpoint in new[] { onInput, onMotion, above, aboveAtHi, notBelow, outside, never })
                     Assert.Equal(Setpoint.SetpointState.Deactivated, setpoint.State);
-                Assert.Equal(3, activated);
+                Assert.Equal(2, activated);
+                Assert.Equal(0, deactivated);
+
+                Device.Scales("T 200 kg 60000\n");
+                Assert.True(Device.WaitFor(() => above.State == Setpoint.SetpointState.Activated));
+                Assert.True(IOManager.GetInput("O3"));
+                Assert.True(Device.WaitFor(() => between.State == Setpoint.SetpointState.Deactivated));
+                Assert.True(Device.WaitFor(() => outside.State == Setpoint.SetpointState.Activated));
+                Assert.Equal(Setpoint.SetpointState.Deactivated, aboveAtHi.State);
+                Assert.Equal(4, activated);
+                Assert.Equal(1, deactivated);
 
                 Device.Inputs("S1 1\n");
                 Assert.True(Device.WaitFor(() => onInput.State == Setpoint.SetpointState.Activated));
                 Assert.True(IOManager.GetInput("O1"));
-                Assert.Equal(4, activated);
 
-                Device.Scales("T 100 kg 60000 moving\n");
+                Device.Scales("T 200 kg 60000 moving\n");
                 Assert.True(Device.WaitFor(() => onMotion.State == Setpoint.SetpointState.Activated));
                 Assert.True(IOManager.GetInput("O2"));
-                Device.Scales("T 100 kg 60000\n");
+                Device.Scales("T 200 kg 60000\n");
                 Assert.True(Device.WaitFor(() => onMotion.State == Setpoint.SetpointState.Deactivated));
                 Assert.False(IOManager.GetInput("O2"));
-                Assert.Equal(1, deactivated);
                 Assert.Equal(Setpoint.SetpointState.Activated, onInput.State);
+                Assert.Equal(Setpoint.SetpointState.Activated, below.State);
             }
             finally
             {
                 Close(control);
+                terminal.Dispose();
             }
         }
     }

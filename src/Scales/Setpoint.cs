@@ -67,7 +67,7 @@ namespace SeltaTro.Scales
 
     public string Output { get; set; }
     public string ScaleName { get; set; }
-    public SetpointState State { get; set; }
+    public SetpointState State { get; set; } = SetpointState.Deactivated;
 
     public double Target { get; set; }
 
