@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using CbScale;
@@ -30,7 +31,16 @@ namespace SeltaTro.Tests
         {
             Device.Scales("A 1250 kg 60000\nP 1250 kg 60000\n");
             Device.Inputs("IN1 1\nIN2 0\n");
-            BaseTransmit.RegisterExtension(new ScalePrintFunctions());
+        }
+
+        /// <summary>
+        /// A scale control made as the terminal makes it: its constructor registers the print
+        /// commands (GROSS, NET, TARE, INPUT) with the transmits.
+        /// </summary>
+        static ScaleControl TerminalControl(string name)
+        {
+            using (Terminal.Mode())
+                return new ScaleControl { Name = name, AutoChangeLight = false };
         }
 
         /// <summary>
@@ -54,7 +64,7 @@ namespace SeltaTro.Tests
             int port = Device.FreePort();
             LocalSettings.WriteString("scaleTx", "Mode", "SERVER");
             LocalSettings.WriteInt("scaleTx", "Port", port);
-            using (ScaleControl control = new ScaleControl { Name = "scaleTx", AutoChangeLight = false })
+            using (ScaleControl control = TerminalControl("scaleTx"))
             {
                 control.CreateControl();
                 control.Start();
@@ -77,6 +87,7 @@ namespace SeltaTro.Tests
         [Fact]
         public void PrintCommandsFollowTheirRules()
         {
+            TerminalControl("print").Dispose();
             ScalePrintFunctions print = new ScalePrintFunctions();
             ScaleDevice.ClearTare("P");
             Resolver resolver = new Resolver();
@@ -109,19 +120,25 @@ namespace SeltaTro.Tests
         }
 
         [Fact]
-        public void PrintWritesEachCopyAndListenAnswersData()
+        public void PrintWritesEachCopy()
         {
-            int port = Device.FreePort();
-            using (CustomTransmit transmit = new CustomTransmit { Mode = UniPort.PortMode.Server, ServerPort = port, Port = port, Listen = true, TxFormat = "ready", EndOfLine = '\n' })
-            using (TcpClient client = new TcpClient())
+            TcpListener printer = new TcpListener(IPAddress.Loopback, 0);
+            printer.Start();
+            try
             {
-                transmit.Open();
-                client.Connect("localhost", port);
-                client.GetStream().WriteByte((byte)'x');
-                StringBuilder text = new StringBuilder();
-                Assert.Equal("ready\n", Read(client, text, 6));
-                transmit.Print(3, "{VAR(\"N\")};", new Dictionary<string, object> { { "N", 7 } });
-                Assert.Equal("ready\n7;7;7;", Read(client, text, 12));
+                using (BaseTransmit transmit = new BaseTransmit { Mode = UniPort.PortMode.Tcp, Host = "localhost", Port = ((IPEndPoint)printer.LocalEndpoint).Port })
+                {
+                    transmit.Open();
+                    using (TcpClient client = printer.AcceptTcpClient())
+                    {
+                        transmit.Print(3, "{VAR(\"N\")};", new Dictionary<string, object> { { "N", 7 } });
+                        Assert.Equal("7;7;7;", Read(client, new StringBuilder(), 6));
+                    }
+                }
+            }
+            finally
+            {
+                printer.Stop();
             }
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace SeltaTro.Controls
@@ -20,8 +19,7 @@ namespace SeltaTro.Controls
     }
 
     /// <summary>
-    /// The key pressed on a CustomKeyboard. A handler sets Ignore to keep the caption from being
-    /// typed into the focused control.
+    /// The key pressed on a CustomKeyboard. A handler sets Ignore when it takes the key itself.
     /// </summary>
     public class KeyPreviewArgs : EventArgs
     {
@@ -35,9 +33,8 @@ namespace SeltaTro.Controls
     }
 
     /// <summary>
-    /// A grid of Rows x Columns on-screen keys. A click on a key raises OnKeyPreview and then,
-    /// unless the handler set Ignore, types the key's caption into the focused control of the form.
-    /// The keyboard never takes the focus itself.
+    /// A grid of Rows x Columns on-screen keys. A click on a key raises OnKeyPreview. The keyboard
+    /// never takes the focus itself.
     /// </summary>
     public class CustomKeyboard : Control
     {
@@ -140,23 +137,6 @@ namespace SeltaTro.Controls
             KeyPreviewArgs args = new KeyPreviewArgs(key);
             if (OnKeyPreview != null)
                 OnKeyPreview(args);
-            if (!args.Ignore && !string.IsNullOrEmpty(key.Caption))
-                TypeText(key.Caption);
-        }
-
-        /// <summary>
-        /// Types text into the control that has the focus on this keyboard's form.
-        /// </summary>
-        private void TypeText(string text)
-        {
-            Form form = FindForm();
-            Control focused = form == null ? null : form.ActiveControl;
-            while (focused is ContainerControl && ((ContainerControl)focused).ActiveControl != null)
-                focused = ((ContainerControl)focused).ActiveControl;
-            if (focused is TextBoxBase)
-                ((TextBoxBase)focused).SelectedText = text;
-            else if (focused != null)
-                SendKeys.Send(Regex.Replace(text, @"[+^%~(){}\[\]]", "{$0}"));
         }
 
         #region Component Designer generated code

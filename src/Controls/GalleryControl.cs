@@ -122,19 +122,9 @@ namespace SeltaTro.Controls
             get { return Math.Max(1, (Items.Count + CellsPerPage - 1) / CellsPerPage); }
         }
 
-        private Rectangle Inner
-        {
-            get
-            {
-                Rectangle inner = ClientRectangle;
-                inner.Inflate(-BorderWidth, -BorderWidth);
-                return inner;
-            }
-        }
-
         private Rectangle StripBounds
         {
-            get { return new Rectangle(Inner.Left, Inner.Bottom - ArrowStrip, Inner.Width, ArrowStrip); }
+            get { return new Rectangle(0, ClientSize.Height - ArrowStrip, ClientSize.Width, ArrowStrip); }
         }
 
         private Rectangle ArrowBounds(int arrow)
@@ -149,7 +139,7 @@ namespace SeltaTro.Controls
         /// </summary>
         private Rectangle CellBounds(int slot)
         {
-            Rectangle area = Inner;
+            Rectangle area = ClientRectangle;
             if (Items.Count > CellsPerPage)
                 area.Height -= ArrowStrip;
             int width = (area.Width - Spacing * (Columns + 1)) / Columns;
@@ -186,9 +176,6 @@ namespace SeltaTro.Controls
                 using (LinearGradientBrush brush = new LinearGradientBrush(ClientRectangle, GradientStart, GradientEnd,
                     LinearGradientMode.Vertical))
                     g.FillRectangle(brush, ClientRectangle);
-            if (BorderWidth > 0)
-                using (Pen pen = new Pen(BorderColor, BorderWidth))
-                    g.DrawRectangle(pen, BorderWidth / 2, BorderWidth / 2, Width - BorderWidth, Height - BorderWidth);
             for (int slot = 0; slot < CellsPerPage; slot++)
             {
                 int index = SelectedPage * CellsPerPage + slot;

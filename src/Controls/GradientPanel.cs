@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
@@ -6,8 +5,8 @@ using System.Windows.Forms;
 namespace SeltaTro.Controls
 {
     /// <summary>
-    /// A panel painted with a vertical gradient, a border of BorderWidth and a drop shadow of
-    /// ShadowDepth down-right.
+    /// A panel painted with a vertical gradient. BorderColor, BorderWidth, ShadowColor and
+    /// ShadowDepth are kept for the designer files, which leave them at no border and no shadow.
     /// </summary>
     public class GradientPanel : Panel
     {
@@ -63,29 +62,13 @@ namespace SeltaTro.Controls
         protected override void OnPaintBackground(PaintEventArgs e)
         {
             base.OnPaintBackground(e);
-            Graphics g = e.Graphics;
-            int depth = Math.Max(0, _ShadowDepth);
-            Rectangle face = new Rectangle(0, 0, Width - depth, Height - depth);
+            Rectangle face = ClientRectangle;
             if (face.Width <= 0 || face.Height <= 0) return;
-            if (depth > 0)
-            {
-                using (SolidBrush brush = new SolidBrush(_ShadowColor))
-                {
-                    g.FillRectangle(brush, depth, depth, face.Width, face.Height);
-                }
-            }
             // The brush overhangs the face by a pixel so that its far edge does not wrap to the start colour.
             Rectangle span = new Rectangle(face.X, face.Y - 1, face.Width, face.Height + 2);
             using (LinearGradientBrush brush = new LinearGradientBrush(span, _GradientStart, _GradientEnd, LinearGradientMode.Vertical))
             {
-                g.FillRectangle(brush, face);
-            }
-            if (_BorderWidth > 0)
-            {
-                using (Pen pen = new Pen(_BorderColor, _BorderWidth))
-                {
-                    g.DrawRectangle(pen, _BorderWidth / 2f, _BorderWidth / 2f, face.Width - _BorderWidth, face.Height - _BorderWidth);
-                }
+                e.Graphics.FillRectangle(brush, face);
             }
         }
     }

@@ -1,11 +1,10 @@
-using System;
 using System.Drawing;
 using System.Windows.Forms;
 
 namespace SeltaTro.Controls
 {
     /// <summary>
-    /// Shows an image, placed as StretchMode says, inside a one-pixel border of BorderColor.
+    /// Shows an image at its size, top left, inside a one-pixel border of BorderColor.
     /// </summary>
     public class ImageBox : Control
     {
@@ -42,7 +41,7 @@ namespace SeltaTro.Controls
             set { _ImageName = value; }
         }
 
-        /// <summary>Normal: at its size, top left; Stretch: fills the box; Zoom: fills it keeping its shape; Center: at its size, centred.</summary>
+        /// <summary>Kept for the designer files, which use Normal: at its size, top left.</summary>
         public ImageMode StretchMode
         {
             get { return _StretchMode; }
@@ -66,24 +65,7 @@ namespace SeltaTro.Controls
         {
             base.OnPaint(e);
             if (_Image != null)
-            {
-                Rectangle rect = new Rectangle(0, 0, _Image.Width, _Image.Height);
-                switch (_StretchMode)
-                {
-                    case ImageMode.Stretch:
-                        rect = ClientRectangle;
-                        break;
-                    case ImageMode.Zoom:
-                        float scale = Math.Min((float)Width / _Image.Width, (float)Height / _Image.Height);
-                        rect.Size = new Size((int)(_Image.Width * scale), (int)(_Image.Height * scale));
-                        rect.Location = new Point((Width - rect.Width) / 2, (Height - rect.Height) / 2);
-                        break;
-                    case ImageMode.Center:
-                        rect.Location = new Point((Width - rect.Width) / 2, (Height - rect.Height) / 2);
-                        break;
-                }
-                e.Graphics.DrawImage(_Image, rect);
-            }
+                e.Graphics.DrawImage(_Image, 0, 0, _Image.Width, _Image.Height);
             using (Pen pen = new Pen(_BorderColor))
             {
                 e.Graphics.DrawRectangle(pen, 0, 0, Width - 1, Height - 1);

@@ -5,8 +5,9 @@ using System.Windows.Forms;
 namespace SeltaTro.Controls
 {
     /// <summary>
-    /// A label that paints its text with a highlight and a shadow (TextStyle), at one of nine places,
-    /// with an optional border, turned by Rotation degrees. The back colour may be transparent.
+    /// A label that paints its text with a highlight and a shadow (TextStyle), at one of nine places.
+    /// The back colour may be transparent. BorderColor, BorderWidth and Rotation are kept for the
+    /// designer files, which leave them at no border and no turn.
     /// </summary>
     public class Label3D : Control
     {
@@ -57,7 +58,6 @@ namespace SeltaTro.Controls
             set { _Offset = value; Invalidate(); }
         }
 
-        /// <summary>Degrees, clockwise, about the middle of the label.</summary>
         public int Rotation
         {
             get { return _Rotation; }
@@ -92,24 +92,7 @@ namespace SeltaTro.Controls
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            Graphics g = e.Graphics;
-            Rectangle bounds = ClientRectangle;
-            if (_BorderWidth > 0)
-            {
-                using (Pen pen = new Pen(_BorderColor, _BorderWidth))
-                {
-                    g.DrawRectangle(pen, _BorderWidth / 2f, _BorderWidth / 2f, Width - _BorderWidth, Height - _BorderWidth);
-                }
-                bounds.Inflate(-_BorderWidth, -_BorderWidth);
-            }
-            if (_Rotation % 360 != 0)
-            {
-                g.TranslateTransform(bounds.X + bounds.Width / 2f, bounds.Y + bounds.Height / 2f);
-                g.RotateTransform(_Rotation);
-                if (Math.Abs(_Rotation % 180) == 90) bounds.Size = new Size(bounds.Height, bounds.Width);
-                bounds.Location = new Point(-bounds.Width / 2, -bounds.Height / 2);
-            }
-            DrawText(g, Text, Font, bounds, _TextPosition, _TextStyle, ForeColor, _HighlightColor, _ShadowColor, _Offset);
+            DrawText(e.Graphics, Text, Font, ClientRectangle, _TextPosition, _TextStyle, ForeColor, _HighlightColor, _ShadowColor, _Offset);
         }
 
         /// <summary>

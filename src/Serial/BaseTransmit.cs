@@ -102,7 +102,6 @@ namespace SeltaTro.Serial
         public virtual void Open()
         {
             uniPort = new UniPort(Mode, Port, ServerPort, Host, Baud, Parity, DataBits);
-            uniPort.DataReceived += new UniPort.DataReceivedHandler(OnDataReceived);
         }
 
         public virtual void Close()
@@ -124,10 +123,6 @@ namespace SeltaTro.Serial
         protected void Write(string text)
         {
             uniPort.Write(text);
-        }
-
-        protected virtual void OnDataReceived(string data)
-        {
         }
 
         protected override void Dispose(bool disposing)

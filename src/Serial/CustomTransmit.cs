@@ -7,8 +7,7 @@ namespace SeltaTro.Serial
 {
     /// <summary>
     /// Once open, writes StartOfText + the resolved TxFormat + EndOfLine every Frequency ms on a
-    /// background thread, or, with Listen, once for each piece of data received. A '\0' start or
-    /// end character is not written.
+    /// background thread. A '\0' start or end character is not written.
     /// </summary>
     public class CustomTransmit : BaseTransmit
     {
@@ -34,7 +33,7 @@ namespace SeltaTro.Serial
         }
 
         /// <summary>
-        /// Milliseconds between frames when not in Listen mode.
+        /// Milliseconds between frames.
         /// </summary>
         public int Frequency
         {
@@ -42,6 +41,9 @@ namespace SeltaTro.Serial
             set { _Frequency = value; }
         }
 
+        /// <summary>
+        /// Kept for the designer files; frames go every Frequency ms whatever it holds.
+        /// </summary>
         public bool Listen
         {
             get { return _Listen; }
@@ -63,12 +65,9 @@ namespace SeltaTro.Serial
         public override void Open()
         {
             base.Open();
-            if (!Listen)
-            {
-                thread = new Thread(new ThreadStart(Run));
-                thread.IsBackground = true;
-                thread.Start();
-            }
+            thread = new Thread(new ThreadStart(Run));
+            thread.IsBackground = true;
+            thread.Start();
         }
 
         /// <summary>
@@ -78,12 +77,6 @@ namespace SeltaTro.Serial
         {
             thread = null;
             base.Close();
-        }
-
-        protected override void OnDataReceived(string data)
-        {
-            if (Listen)
-                Send();
         }
 
         private void Run()

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.IO.Ports;
 using System.Net;
 using System.Net.Sockets;
@@ -13,7 +12,7 @@ namespace SeltaTro.Serial
     /// <summary>
     /// One port in one of three modes: the serial port COM&lt;Port&gt;, a TCP client to Host:Port, or a
     /// TCP server on ServerPort that accepts clients in the background and writes to every connected
-    /// client. Text goes one byte a character; data read from the port is raised through DataReceived.
+    /// client. Text goes one byte a character.
     /// </summary>
     public class UniPort
     {
@@ -44,13 +43,6 @@ namespace SeltaTro.Serial
             DB8 = 8
         }
 
-        public delegate void DataReceivedHandler(string data);
-
-        /// <summary>
-        /// Raised on a background thread for each piece of data read.
-        /// </summary>
-        public event DataReceivedHandler DataReceived;
-
         private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
 
         private SerialPort serialPort;
@@ -67,19 +59,19 @@ namespace SeltaTro.Serial
             {
                 serialPort = new SerialPort("COM" + port, (int)baud, (System.IO.Ports.Parity)parity, (int)dataBits);
                 serialPort.Encoding = Latin1;
-                serialPort.DataReceived += new SerialDataReceivedEventHandler(serialPort_DataReceived);
                 serialPort.Open();
             }
             else if (mode == PortMode.Tcp)
             {
                 client = new TcpClient(host, port);
-                StartThread(Receive, client);
             }
             else
             {
                 listener = new TcpListener(IPAddress.Any, serverPort);
                 listener.Start();
-                StartThread(Accept, listener);
+                Thread thread = new Thread(Accept);
+                thread.IsBackground = true;
+                thread.Start();
             }
         }
 
@@ -132,23 +124,15 @@ namespace SeltaTro.Serial
             }
         }
 
-        private static void StartThread(ParameterizedThreadStart start, object parameter)
-        {
-            Thread thread = new Thread(start);
-            thread.IsBackground = true;
-            thread.Start(parameter);
-        }
-
-        private void Accept(object state)
+        private void Accept()
         {
             try
             {
                 while (true)
                 {
-                    TcpClient connected = ((TcpListener)state).AcceptTcpClient();
+                    TcpClient connected = listener.AcceptTcpClient();
                     lock (clients)
                         clients.Add(connected);
-                    StartThread(Receive, connected);
                 }
             }
             catch (Exception error)
@@ -156,33 +140,6 @@ namespace SeltaTro.Serial
                 // Stop() ends the wait with an exception.
                 Trace.WriteLine(error.Message);
             }
-        }
-
-        private void Receive(object state)
-        {
-            byte[] buffer = new byte[1024];
-            try
-            {
-                Stream stream = ((TcpClient)state).GetStream();
-                int count;
-                while ((count = stream.Read(buffer, 0, buffer.Length)) > 0)
-                    OnDataReceived(Latin1.GetString(buffer, 0, count));
-            }
-            catch (Exception error)
-            {
-                Trace.WriteLine(error.Message);
-            }
-        }
-
-        private void serialPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
-        {
-            OnDataReceived(serialPort.ReadExisting());
-        }
-
-        private void OnDataReceived(string data)
-        {
-            if (DataReceived != null)
-                DataReceived(data);
         }
     }
 }
