@@ -90,8 +90,8 @@ namespace SeltaTro.Controls
         public Color ArrowColor { get { return _ArrowColor; } set { _ArrowColor = value; Invalidate(); } }
         public Color ArrowColorDisabled { get { return _ArrowColorDisabled; } set { _ArrowColorDisabled = value; Invalidate(); } }
         public Color ArrowColorPressed { get { return _ArrowColorPressed; } set { _ArrowColorPressed = value; Invalidate(); } }
-        public Color BorderColor { get { return _BorderColor; } set { _BorderColor = value; Invalidate(); } }
-        public int BorderWidth { get { return _BorderWidth; } set { _BorderWidth = value; Invalidate(); } }
+        public Color BorderColor { get { return _BorderColor; } set { _BorderColor = value; } }
+        public int BorderWidth { get { return _BorderWidth; } set { _BorderWidth = value; } }
         public Color ButtonBorderColor { get { return _ButtonBorderColor; } set { _ButtonBorderColor = value; Invalidate(); } }
         public int ButtonBorderWidth { get { return _ButtonBorderWidth; } set { _ButtonBorderWidth = value; Invalidate(); } }
         public Color ButtonColor { get { return _ButtonColor; } set { _ButtonColor = value; Invalidate(); } }

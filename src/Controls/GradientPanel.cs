@@ -38,25 +38,25 @@ namespace SeltaTro.Controls
         public Color BorderColor
         {
             get { return _BorderColor; }
-            set { _BorderColor = value; Invalidate(); }
+            set { _BorderColor = value; }
         }
 
         public int BorderWidth
         {
             get { return _BorderWidth; }
-            set { _BorderWidth = value; Invalidate(); }
+            set { _BorderWidth = value; }
         }
 
         public Color ShadowColor
         {
             get { return _ShadowColor; }
-            set { _ShadowColor = value; Invalidate(); }
+            set { _ShadowColor = value; }
         }
 
         public int ShadowDepth
         {
             get { return _ShadowDepth; }
-            set { _ShadowDepth = value; Invalidate(); }
+            set { _ShadowDepth = value; }
         }
 
         protected override void OnPaintBackground(PaintEventArgs e)

@@ -45,7 +45,7 @@ namespace SeltaTro.Controls
         public ImageMode StretchMode
         {
             get { return _StretchMode; }
-            set { _StretchMode = value; Invalidate(); }
+            set { _StretchMode = value; }
         }
 
         public Color BorderColor

@@ -42,13 +42,13 @@ namespace SeltaTro.Controls
         public Color BorderColor
         {
             get { return _BorderColor; }
-            set { _BorderColor = value; Invalidate(); }
+            set { _BorderColor = value; }
         }
 
         public int BorderWidth
         {
             get { return _BorderWidth; }
-            set { _BorderWidth = value; Invalidate(); }
+            set { _BorderWidth = value; }
         }
 
         /// <summary>How far, in pixels, the highlight and the shadow lie from the text.</summary>
@@ -61,7 +61,7 @@ namespace SeltaTro.Controls
         public int Rotation
         {
             get { return _Rotation; }
-            set { _Rotation = value; Invalidate(); }
+            set { _Rotation = value; }
         }
 
         public TextAlignment TextPosition
