@@ -180,6 +180,7 @@ namespace SeltaTro
       catch (Exception e)
       {
         System.Diagnostics.Trace.WriteLine(e.Message);
+        throw;
       }
     }
     
@@ -192,6 +193,7 @@ namespace SeltaTro
       catch (Exception e)
       {
         System.Diagnostics.Trace.WriteLine(e.Message);
+        throw;
       }	    
     }
     
@@ -204,6 +206,7 @@ namespace SeltaTro
       catch (Exception e)
       {
         System.Diagnostics.Trace.WriteLine(e.Message);
+        throw;
       }	    
     }
 
@@ -248,8 +251,10 @@ namespace SeltaTro
       {
         bRetVal =  ManagedFramework.Device.IO.IOManager.GetInput(Id);
       }
-      catch 
-      {       
+      catch (Exception e)
+      {
+        Trace.WriteLine(e.Message);
+        throw;
       }
       return bRetVal;
     }
@@ -260,8 +265,10 @@ namespace SeltaTro
       {
         ManagedFramework.Device.IO.IOManager.SetOutput(Id, State);
       }
-      catch
-      {       
+      catch (Exception e)
+      {
+        Trace.WriteLine(e.Message);
+        throw;
       }
     }
 

@@ -88,8 +88,8 @@ namespace SeltaTro
             __Message.InitializeResponseMessage(__ServerChannelInfo, "ScaleLibrary", "ScaleService", "SetTareResponse");
             __Message.FinalizeMessage();
             // Operations that return nothing (SetTare, AutoTare, ZeroScale, Reboot, SetOutput) end
-            // with roNoResponse. Operations that return a value end with roDefault.
-            __oResponseOptions = ResponseOptions.roNoResponse;
+            // with roDefault too, so the caller gets its empty response.
+            __oResponseOptions = ResponseOptions.roDefault;
         }
         
         public static void Invoke_AutoTare(IROService __Instance, IMessage __Message, IServerChannelInfo __ServerChannelInfo, out ResponseOptions __oResponseOptions)
@@ -101,7 +101,7 @@ namespace SeltaTro
             __Implementor.AutoTare(___scaleName);
             __Message.InitializeResponseMessage(__ServerChannelInfo, "ScaleLibrary", "ScaleService", "AutoTareResponse");
             __Message.FinalizeMessage();
-            __oResponseOptions = ResponseOptions.roNoResponse;
+            __oResponseOptions = ResponseOptions.roDefault;
         }
         
         public static void Invoke_ZeroScale(IROService __Instance, IMessage __Message, IServerChannelInfo __ServerChannelInfo, out ResponseOptions __oResponseOptions)
@@ -113,7 +113,7 @@ namespace SeltaTro
             __Implementor.ZeroScale(___scaleName);
             __Message.InitializeResponseMessage(__ServerChannelInfo, "ScaleLibrary", "ScaleService", "ZeroScaleResponse");
             __Message.FinalizeMessage();
-            __oResponseOptions = ResponseOptions.roNoResponse;
+            __oResponseOptions = ResponseOptions.roDefault;
         }
         
         /// <summary>
@@ -125,7 +125,7 @@ namespace SeltaTro
             __Implementor.Reboot();
             __Message.InitializeResponseMessage(__ServerChannelInfo, "ScaleLibrary", "ScaleService", "RebootResponse");
             __Message.FinalizeMessage();
-            __oResponseOptions = ResponseOptions.roNoResponse;
+            __oResponseOptions = ResponseOptions.roDefault;
         }
         
         public static void Invoke_ReadInput(IROService __Instance, IMessage __Message, IServerChannelInfo __ServerChannelInfo, out ResponseOptions __oResponseOptions)
@@ -154,7 +154,7 @@ namespace SeltaTro
             __Implementor.SetOutput(___id, ___state);
             __Message.InitializeResponseMessage(__ServerChannelInfo, "ScaleLibrary", "ScaleService", "SetOutputResponse");
             __Message.FinalizeMessage();
-            __oResponseOptions = ResponseOptions.roNoResponse;
+            __oResponseOptions = ResponseOptions.roDefault;
         }
         
         public static void Invoke_GetScaleNames(IROService __Instance, IMessage __Message, IServerChannelInfo __ServerChannelInfo, out ResponseOptions __oResponseOptions)

@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
+using System.IO;
 using System.Net;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using RemObjects.SDK;
 using SeltaTro.Scales;
@@ -33,16 +35,10 @@ namespace SeltaTro.Tests
             server.Stop();
         }
 
-        // ScaleServiceClient keeps its channel until Disconnect, which throws when never connected.
+        // ScaleServiceClient keeps its channel until Disconnect.
         static void UseServer(int port)
         {
-            try
-            {
-                ScaleServiceClient.Disconnect();
-            }
-            catch (NullReferenceException)
-            {
-            }
+            ScaleServiceClient.Disconnect();
             ScaleServiceClient.Host = "localhost";
             ScaleServiceClient.Port = port;
         }
@@ -86,19 +82,76 @@ namespace SeltaTro.Tests
             Assert.Equal(new[] { "RZ", "RQ" }, async.EndGetScaleNames(async.BeginGetScaleNames(null, null)));
         }
 
-        [Fact]
-        public void SoapRequestGetsTheGross()
+        /// <summary>
+        /// Posts operation with its parameters as a SOAP 1.2 request and gives back the reply's body.
+        /// </summary>
+        XElement Soap(string operation, string parameters)
         {
             WebClient client = new WebClient();
             client.Headers[HttpRequestHeader.ContentType] = "application/soap+xml; charset=utf-8";
-            string reply = client.UploadString(Url("soap"),
+            string reply = client.UploadString(Url("soap"), string.Format(
                 "<env:Envelope xmlns:env=\"http://www.w3.org/2003/05/soap-envelope\"><env:Body>"
-                + "<GetGross xmlns=\"urn:ScaleLibrary\" interface=\"ScaleService\"><ScaleName kind=\"AnsiString\">RQ</ScaleName></GetGross>"
-                + "</env:Body></env:Envelope>");
+                + "<{0} xmlns=\"urn:ScaleLibrary\" interface=\"ScaleService\">{1}</{0}>"
+                + "</env:Body></env:Envelope>", operation, parameters));
+            return XDocument.Parse(reply).Root.Elements().Single(e => e.Name.LocalName == "Body");
+        }
 
-            XElement result = XDocument.Parse(reply).Descendants().Single(e => e.Name.LocalName == "Result");
+        [Fact]
+        public void SoapRequestGetsTheGross()
+        {
+            XElement result = Soap("GetGross", "<ScaleName kind=\"AnsiString\">RQ</ScaleName>").Descendants().Single(e => e.Name.LocalName == "Result");
             Assert.Equal("Double", (string)result.Attribute("kind"));
             Assert.Equal(300, (double)result);
+        }
+
+        [Fact]
+        public void OperationsWithNoResultStillAnswer()
+        {
+            string scale = "<ScaleName kind=\"AnsiString\">RQ</ScaleName>";
+            string[][] calls =
+            {
+                new[] { "SetTare", scale + "<Value kind=\"Double\">5</Value>" },
+                new[] { "AutoTare", scale },
+                new[] { "ZeroScale", scale },
+                new[] { "Reboot", "" },
+                new[] { "SetOutput", "<Id kind=\"AnsiString\">9</Id><State kind=\"Boolean\">true</State>" },
+            };
+            foreach (string[] call in calls)
+                Assert.Equal(call[0] + "Response", Soap(call[0], call[1]).Elements().Single().Name.LocalName);
+        }
+
+        [Fact]
+        public void FailedCommandsReachTheClient()
+        {
+            Action<string>[] commands = { name => ScaleServiceClient.SetTare(name, 5), ScaleServiceClient.AutoTare, ScaleServiceClient.ZeroScale };
+            foreach (Action<string> command in commands)
+                Assert.Equal("Unknown scale: NOPE", Assert.Throws<Exception>(() => command("NOPE")).Message);
+
+            string file = Environment.GetEnvironmentVariable("IO_FILE");
+            Environment.SetEnvironmentVariable("IO_FILE", Path.Combine(file + ".missing", "io.txt"));
+            try
+            {
+                Assert.Throws<Exception>(() => ScaleServiceClient.SetOutput("8", true));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("IO_FILE", file);
+            }
+        }
+
+        [Fact]
+        public void ServerStartsAgainAfterStop()
+        {
+            server.Stop();
+            string error = null;
+            // A failed start is shown in a message box.
+            Screen.Answer<Form>(server.Start, box =>
+            {
+                error = box.Text;
+                box.Close();
+            }, box => box.Modal);
+            Assert.Null(error);
+            Assert.Equal(300, ScaleServiceClient.GetGross("RQ"));
         }
 
         [Fact]

@@ -87,6 +87,7 @@ namespace SeltaTro.Scales
                 {
                     fServerChannel.Deactivate();
                     fServerChannel.Dispose();
+                    fServerChannel = null;
                 }
             }
             catch (Exception ex)
@@ -99,6 +100,10 @@ namespace SeltaTro.Scales
                 if (fServerMessage != null)
                 {
                     fServerMessage.Dispose();
+                }
+                if (fSoapMessage != null)
+                {
+                    fSoapMessage.Dispose();
                 }
             }
             catch (Exception ex)

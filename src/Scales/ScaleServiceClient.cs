@@ -50,7 +50,8 @@ namespace SeltaTro.Scales
 
 		public static void Disconnect()
 		{
-			lClientChannel.Dispose();
+			if (lClientChannel != null)
+				lClientChannel.Dispose();
 			lService = null;
 			lClientChannel = null;
 		}

@@ -20,6 +20,7 @@ namespace RemObjects.SDK.Server
     {
         private readonly Dictionary<string, IMessage> _Dispatchers = new Dictionary<string, IMessage>();
         private HttpListener _Listener;
+        private bool _Disposed;
 
         private int _Port;
         public int Port
@@ -33,8 +34,15 @@ namespace RemObjects.SDK.Server
             get { return _Dispatchers; }
         }
 
+        /// <summary>
+        /// A disposed channel can't be activated again.
+        /// </summary>
         public void Activate()
         {
+            if (_Disposed)
+            {
+                throw new ObjectDisposedException(GetType().Name);
+            }
             _Listener = new HttpListener();
             _Listener.Prefixes.Add(string.Format("http://+:{0}/", Port));
             try
@@ -67,6 +75,7 @@ namespace RemObjects.SDK.Server
         protected override void Dispose(bool disposing)
         {
             Deactivate();
+            _Disposed = true;
             base.Dispose(disposing);
         }
 
