@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using ManagedFramework.Device.IO;
 using SeltaTro.Controls;
@@ -57,6 +58,17 @@ namespace SeltaTro.Tests
                 Assert.False(form.Visible);
                 Assert.DoesNotContain(Screen.All(form).OfType<ScaleControl>(), s => s.Started);
             }
+
+            // Made active before its form is shown, the scales start all the same.
+            using (Form hidden = new Form())
+            {
+                ucScales scales = new ucScales();
+                hidden.Controls.Add(scales);
+                scales.IsActive = true;
+                string[] started = Screen.All(scales).OfType<ScaleControl>().Where(s => s.Started).Select(s => s.Name).OrderBy(n => n).ToArray();
+                scales.IsActive = false;
+                Assert.Equal(new[] { "scaleA", "scaleB" }, started);
+            }
         }
 
         [Fact]
@@ -102,6 +114,32 @@ namespace SeltaTro.Tests
                 LocalSettings.WriteInt("eyes", "EntryContact", 0);
                 MsgDlg.Instance.HideMessage();
                 Close(control);
+            }
+        }
+
+        [Fact]
+        public void MessageFromAnotherThreadShowsOnTheFormsThread()
+        {
+            MsgDlg.Instance.HideMessage();
+            int shownOn = 0;
+            EventHandler shown = delegate { shownOn = Thread.CurrentThread.ManagedThreadId; };
+            MsgDlg.Instance.VisibleChanged += shown;
+            try
+            {
+                // A dialog made on this thread, first used from another before it was ever shown.
+                using (MsgDlg dialog = new MsgDlg())
+                {
+                    Thread worker = new Thread(() => dialog.ShowMessage("Drive on"));
+                    worker.Start();
+                    Assert.True(Device.WaitFor(() => !worker.IsAlive));
+                }
+                Assert.Equal("Drive on", Message());
+                Assert.Equal(Thread.CurrentThread.ManagedThreadId, shownOn);
+            }
+            finally
+            {
+                MsgDlg.Instance.VisibleChanged -= shown;
+                MsgDlg.Instance.HideMessage();
             }
         }
 

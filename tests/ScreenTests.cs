@@ -76,25 +76,28 @@ namespace SeltaTro.Tests
                     Show(remote, () => Assert.Equal("IN7", Screen.Find<IOComboBox>(remote, "ZeroCombo").Value), "CANCEL");
 
                 Func<IOSettings, IOControl> io = panel => Screen.All(panel).OfType<IOControl>().Single(c => c.KeyName == "ScreenScale");
+                // A panel shown again loads the saved settings anew, one tab a scale.
                 using (IOSettings settings = new IOSettings())
+                {
                     Show(settings, () =>
                     {
                         Screen.Find<EditBox>(io(settings), "editBoxEntryMessage").Text = "Drive on";
                         Screen.Find<EditBox>(io(settings), "editBoxWeightThreshold").Text = "750";
                         Screen.Find<CheckBox>(io(settings), "cbInvert").Checked = true;
                     });
-                using (IOSettings settings = new IOSettings())
                     Show(settings, () =>
                     {
                         Assert.Equal("Drive on", Screen.Find<EditBox>(io(settings), "editBoxEntryMessage").Text);
                         Assert.Equal("750", Screen.Find<EditBox>(io(settings), "editBoxWeightThreshold").Text);
                         Assert.True(Screen.Find<CheckBox>(io(settings), "cbInvert").Checked);
                     }, "CANCEL");
+                }
 
                 Func<TxSettings, TransmitSettings> tx = panel => panel.Controls.OfType<TransmitSettings>().Single(c => c.KeyName == "ScreenScale");
                 try
                 {
                     using (TxSettings settings = new TxSettings())
+                    {
                         Show(settings, () =>
                         {
                             Screen.Find<EditBox>(tx(settings), "editBox1").Text = "W={VAR(\"GROSS\")}";
@@ -102,16 +105,17 @@ namespace SeltaTro.Tests
                             Screen.Find<ComboBox>(tx(settings), "comboMode").SelectedItem = "SERVER";
                             Screen.Find<EditBox>(tx(settings), "editPort").Text = "4100";
                         });
-                    // The port keys are the ones the scale's transmit reads.
-                    Assert.Equal("SERVER", LocalSettings.ReadString("ScreenScale", "Mode", "COM"));
-                    Assert.Equal(4100, LocalSettings.ReadInt("ScreenScale", "Port", 0));
-                    using (TxSettings settings = new TxSettings())
+                        // The port keys are the ones the scale's transmit reads.
+                        Assert.Equal("SERVER", LocalSettings.ReadString("ScreenScale", "Mode", "COM"));
+                        Assert.Equal(4100, LocalSettings.ReadInt("ScreenScale", "Port", 0));
+                        // Shown again, one panel a scale, with the template as it was typed.
                         Show(settings, () =>
                         {
-                            Assert.Equal("W={VAR(\"GROSS\")}", Screen.Find<EditBox>(tx(settings), "editBox1").Text.TrimEnd());
+                            Assert.Equal("W={VAR(\"GROSS\")}", Screen.Find<EditBox>(tx(settings), "editBox1").Text);
                             Assert.Equal("R1", Screen.Find<EditBox>(tx(settings), "editBox4").Text);
                             Assert.Equal("SERVER", Screen.Find<ComboBox>(tx(settings), "comboMode").SelectedItem);
                         }, "CANCEL");
+                    }
                 }
                 finally
                 {
@@ -256,6 +260,21 @@ namespace SeltaTro.Tests
                 Assert.True(scales.Visible);
                 Screen.Press(scales, "CLOSE");
                 Assert.False(scales.Visible);
+
+                // A stored scales password takes the place of the built-in one.
+                LocalSettings.WriteString("Passwords", "Scales", "1357");
+                try
+                {
+                    enter("6837");
+                    Assert.False(scales.Visible);
+                    enter("1357");
+                    Assert.True(scales.Visible);
+                    Screen.Press(scales, "CLOSE");
+                }
+                finally
+                {
+                    LocalSettings.WriteString("Passwords", "Scales", "6837");
+                }
             }
         }
 
@@ -281,6 +300,11 @@ namespace SeltaTro.Tests
                     Screen.Press(popup, "CANCEL");
                 });
                 Assert.Equal(new[] { "Events", "Diagnostic", "Metro Info", "Event Logger" }, opened);
+
+                // Shown again, the menu keeps its four entries.
+                using (NTEPMenuControl menu = new NTEPMenuControl())
+                    for (int show = 0; show < 2; show++)
+                        Show(menu, () => Assert.Equal(4, Screen.All(menu).OfType<GalleryControl>().Single().Items.Count), "CANCEL");
             }
         }
 

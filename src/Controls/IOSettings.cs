@@ -50,12 +50,13 @@ namespace SeltaTro.Controls
         }
 
         /// <summary>
-        /// Adds one tab per scale listed in ScaleControl.Instances.
+        /// Replaces the tabs with one per scale listed in ScaleControl.Instances.
         /// </summary>
         private void IOSettings_OnShown()
         {
             try
             {
+                tabControl1.TabPages.Clear();
                 foreach (ScaleControl ctl in SeltaTro.Scales.ScaleControl.Instances)
                 {
                     AddScale(ctl);

@@ -86,7 +86,7 @@ namespace SeltaTro.Controls
             // save template file
             using (StreamWriter file = new StreamWriter(fileName))
             {
-                file.WriteLine(editBox1.Text);
+                file.Write(editBox1.Text);
             }
         }
 

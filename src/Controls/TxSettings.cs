@@ -49,8 +49,9 @@ namespace SeltaTro.Controls
         {
             try
             {
-                // Adds one TransmitSettings panel per scale in ScaleControl.Instances, keyed by
-                // the scale's name.
+                // Replaces the panels with one TransmitSettings panel per scale in
+                // ScaleControl.Instances, keyed by the scale's name.
+                this.Controls.Clear();
                 foreach (ScaleControl scale in SeltaTro.Scales.ScaleControl.Instances)
                 {
                     AddScale(scale);

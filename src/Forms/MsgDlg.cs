@@ -89,9 +89,14 @@ namespace SeltaTro.Forms
 		#endregion
 
 
+		/// <summary>
+		/// The handle is made here, on the thread that builds the form, so that calls from other
+		/// threads are marshalled to it from the first message on.
+		/// </summary>
 		public MsgDlg()
 		{
 			InitializeComponent();
+			CreateHandle();
 		}
 
 		protected override void Dispose( bool disposing )

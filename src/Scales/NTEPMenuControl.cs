@@ -173,6 +173,7 @@ namespace SeltaTro.Scales
 			// The header that holds the scale picker is hidden whenever the menu is shown.
 			gradientPanel1.Visible=false;
 			SeltaTro.Controls.GalleryItem item;
+			galleryControl1.Items.Clear();
 
 		    item = new SeltaTro.Controls.GalleryItem();
 			item.Caption="Scale Diagnostic Log";

@@ -539,7 +539,8 @@ namespace SeltaTro.Scales
 
         private static void LogoButton_OnExternalPassword(string password)
         {
-            if (password == "6837")
+            // The password is kept in LocalSettings ("Passwords", "Scales"), 6837 until one is stored.
+            if (password == LocalSettings.ReadString("Passwords", "Scales", "6837"))
             {
                 // A single scales form is shared by all instances and is created lazily on first
                 // use.
@@ -732,7 +733,7 @@ namespace SeltaTro.Scales
         {
             try
             { CbScale.ScaleDevice.ClearTare(scale); }
-            catch { }
+            catch (Exception error) { ErrorDialog.ShowException(error); }
         }
 
         /// <summary>
@@ -1607,6 +1608,7 @@ namespace SeltaTro.Scales
             try
             {
                 _Instances.Remove(this);
+                IOManager.StatusChanged -= new ManagedFramework.Device.IO.IOManager.StatusChangedHandler(IOManager_StatusChanged);
                 this.Stop();
             }
             catch (Exception error)

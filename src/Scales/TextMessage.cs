@@ -112,7 +112,7 @@ namespace SeltaTro.Scales
         /// <summary>
         /// Returns the shared form, not this object.
         /// </summary>
-        public TextMessage Instance
+        public static TextMessage Instance
         {
             get
             {

@@ -115,9 +115,11 @@ namespace SeltaTro.Scales
             try
             {
                 // Visible is set before Start. If ValidName throws, the control keeps its previous
-                // visibility.
-                scaleA.Visible = CbScale.ScaleDevice.ValidName("A");
-                if(scaleA.Visible)
+                // visibility. Visible reads false while the form is hidden, so ValidName's answer
+                // decides the start.
+                bool valid = CbScale.ScaleDevice.ValidName("A");
+                scaleA.Visible = valid;
+                if (valid)
                 {
                     Trace.WriteLine("Start scale A");
                     scaleA.ShowTrafficLight = false;
@@ -139,8 +141,9 @@ namespace SeltaTro.Scales
 
             try
             {
-                scaleB.Visible = CbScale.ScaleDevice.ValidName("B");
-                if (scaleB.Visible)
+                bool valid = CbScale.ScaleDevice.ValidName("B");
+                scaleB.Visible = valid;
+                if (valid)
                 {
                     Trace.WriteLine("Start scale B");
                     scaleB.ShowTrafficLight = false;
@@ -160,8 +163,9 @@ namespace SeltaTro.Scales
 
             try
             {
-                scaleC.Visible = CbScale.ScaleDevice.ValidName("C");
-                if (scaleC.Visible)
+                bool valid = CbScale.ScaleDevice.ValidName("C");
+                scaleC.Visible = valid;
+                if (valid)
                 {
                     Trace.WriteLine("Start scale C");
                     scaleC.ShowTrafficLight = false;
@@ -181,8 +185,9 @@ namespace SeltaTro.Scales
             
             try
             {
-                scaleS.Visible = CbScale.ScaleDevice.ValidName("S");
-                if (scaleS.Visible)
+                bool valid = CbScale.ScaleDevice.ValidName("S");
+                scaleS.Visible = valid;
+                if (valid)
                 {
 
                     Trace.WriteLine("Start scale S");
