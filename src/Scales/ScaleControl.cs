@@ -612,10 +612,10 @@ namespace SeltaTro.Scales
 
         private void ShowNTEPMenu()
         {
-            using (NTEPMenuControl nteper = new NTEPMenuControl())
+            using (NTEPMenuControl ntepMenu = new NTEPMenuControl())
             {
-                nteper.ScaleName = this.ScaleName;
-                PopupDlg.ShowPanel(nteper);
+                ntepMenu.ScaleName = this.ScaleName;
+                PopupDlg.ShowPanel(ntepMenu);
             }
         }
 
@@ -1006,7 +1006,7 @@ namespace SeltaTro.Scales
             return CbScale.ScaleDevice.Zero(scale);
         }
 
-        private void pictureBox1_Click(object sender, EventArgs e)
+        private void zeroKey_Click(object sender, EventArgs e)
         {
             if (!string.IsNullOrEmpty(ZeroPassword))
             {
@@ -1338,7 +1338,7 @@ namespace SeltaTro.Scales
                 case "Zero":
                     try
                     {
-                        this.pictureBox1_Click(this, EventArgs.Empty);
+                        this.zeroKey_Click(this, EventArgs.Empty);
                     }
                     catch (Exception error)
                     {
@@ -1361,24 +1361,24 @@ namespace SeltaTro.Scales
         /// <summary>
         /// With auto resize, the font size is the smaller of a width-based and a height-based
         /// linear fit, and the label boxes are derived from it. For example, with a width of 492
-        /// and a height of 144, refWidth is 420, valOne is about 54.8 and valTwo is about 105.8, so
-        /// the font is about 54.8.
+        /// and a height of 144, refWidth is 420, widthFontSize is about 54.8 and heightFontSize is
+        /// about 105.8, so the font is about 54.8.
         /// </summary>
         private void viewer_Resize(object sender, EventArgs e)
         {
             if (AutoResizeWeight)
             {
                 double refWidth = this.viewer.Width - 72;
-                double valOne = 0.13351134d * refWidth - 1.32220738d;
-                double valTwo = 0.73529411d * this.viewer.Height - 0.11764705d;
+                double widthFontSize = 0.13351134d * refWidth - 1.32220738d;
+                double heightFontSize = 0.73529411d * this.viewer.Height - 0.11764705d;
                 float fontSize = 0f;
-                if (valOne < valTwo)
+                if (widthFontSize < heightFontSize)
                 {
-                    fontSize = (float)valOne;
+                    fontSize = (float)widthFontSize;
                 }
                 else
                 {
-                    fontSize = (float)valTwo;
+                    fontSize = (float)heightFontSize;
                 }
                 this.viewer.NetWeightLabelFont = new Font(this.viewer.NetWeightLabelFont.Name, fontSize, this.viewer.NetWeightLabelFont.Style);
                 // The units font keeps the designer ratio of 30 to 38 to the weight font.
@@ -1392,11 +1392,11 @@ namespace SeltaTro.Scales
                 this.viewer.NetWeightUnitLabelSize = new Size((int)unitLabelWidth, (int)unitLabelHeight);
                 // Centres the weight label plus the units label in the area to the right of the 72
                 // px left margin, allowing a 3 px gap.
-                int unitLabelX = (this.viewer.Width - (int)netLabelWidth - 75 - (int)unitLabelWidth) / 2
+                int weightLabelX = (this.viewer.Width - (int)netLabelWidth - 75 - (int)unitLabelWidth) / 2
                         + 72;
-                this.viewer.NetWeightLabelLocation = new Point(unitLabelX, (this.viewer.Height - (int)netLabelHeight) / 2);
+                this.viewer.NetWeightLabelLocation = new Point(weightLabelX, (this.viewer.Height - (int)netLabelHeight) / 2);
                 // The units label is bottom-aligned with the weight label.
-                this.viewer.NetWeightUnitLabelLocation = new Point(unitLabelX + this.viewer.NetWeightLabelSize.Width + 3,
+                this.viewer.NetWeightUnitLabelLocation = new Point(weightLabelX + this.viewer.NetWeightLabelSize.Width + 3,
                     this.viewer.NetWeightLabelLocation.Y + this.viewer.NetWeightLabelSize.Height - this.viewer.NetWeightUnitLabelSize.Height);
             }
             else
@@ -1511,8 +1511,8 @@ namespace SeltaTro.Scales
                         customTransmit1.Baud = UniPort.BaudRate.baud9600;
                         break;
                 }
-                baudRate = LocalSettings.ReadString(Name, "Parity", "none");
-                switch (baudRate)
+                string parity = LocalSettings.ReadString(Name, "Parity", "none");
+                switch (parity)
                 {
                     case "even":
                         customTransmit1.Parity = Parity.Even;
