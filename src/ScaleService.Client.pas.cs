@@ -40,7 +40,7 @@ namespace SeltaTro {
       this.__ClientChannel.Dispatch(__message);
       // Reads the result by the name "Result" as the server writes it. A name or type mismatch
       // makes the read fail rather than return a default.
-      bool __result = ((bool)(__message.ReadBoolean("Result")));
+      bool __result = __message.ReadBoolean("Result");
       // The value is read into a local before Clear, because Clear empties the message that is
       // reused for later calls.
       __message.Clear();
@@ -55,7 +55,7 @@ namespace SeltaTro {
       __message.WriteAnsiString("ScaleName", ScaleName);
       __message.FinalizeMessage();
       this.__ClientChannel.Dispatch(__message);
-      double __result = ((double)(__message.ReadDouble("Result")));
+      double __result = __message.ReadDouble("Result");
       __message.Clear();
       return __result;
     }
@@ -66,7 +66,7 @@ namespace SeltaTro {
       __message.WriteAnsiString("ScaleName", ScaleName);
       __message.FinalizeMessage();
       this.__ClientChannel.Dispatch(__message);
-      string __result = ((string)(__message.ReadAnsiString("Result")));
+      string __result = __message.ReadAnsiString("Result");
       __message.Clear();
       return __result;
     }
@@ -77,7 +77,7 @@ namespace SeltaTro {
       __message.WriteAnsiString("ScaleName", ScaleName);
       __message.FinalizeMessage();
       this.__ClientChannel.Dispatch(__message);
-      double __result = ((double)(__message.ReadDouble("Result")));
+      double __result = __message.ReadDouble("Result");
       __message.Clear();
       return __result;
     }
@@ -141,7 +141,7 @@ namespace SeltaTro {
       __message.WriteAnsiString("Id", Id);
       __message.FinalizeMessage();
       this.__ClientChannel.Dispatch(__message);
-      bool __result = ((bool)(__message.ReadBoolean("Result")));
+      bool __result = __message.ReadBoolean("Result");
       __message.Clear();
       return __result;
     }
@@ -177,7 +177,7 @@ namespace SeltaTro {
       __message.WriteAnsiString("ScaleName", ScaleName);
       __message.FinalizeMessage();
       this.__ClientChannel.Dispatch(__message);
-      double __result = ((double)(__message.ReadDouble("Result")));
+      double __result = __message.ReadDouble("Result");
       __message.Clear();
       return __result;
     }
@@ -192,7 +192,7 @@ namespace SeltaTro {
       __message.WriteAnsiString("Password", Password);
       __message.FinalizeMessage();
       this.__ClientChannel.Dispatch(__message);
-      string __result = ((string)(__message.ReadAnsiString("Result")));
+      string __result = __message.ReadAnsiString("Result");
       __message.Clear();
       return __result;
     }
@@ -202,7 +202,7 @@ namespace SeltaTro {
       __message.InitializeRequestMessage(this.__ClientChannel, "ScaleLibrary", this.__GetActiveInterfaceName(), "StopVNC");
       __message.FinalizeMessage();
       this.__ClientChannel.Dispatch(__message);
-      string __result = ((string)(__message.ReadAnsiString("Result")));
+      string __result = __message.ReadAnsiString("Result");
       __message.Clear();
       return __result;
     }
@@ -254,7 +254,7 @@ namespace SeltaTro {
       IMessage __message = ((IClientAsyncResult)__AsyncResult).Message;
       // Reads the response from the message attached to the async result. Calling EndX for a
       // different operation than the BeginX would read a result the server never sent.
-      bool __result = ((bool)(__message.ReadBoolean("Result")));
+      bool __result = __message.ReadBoolean("Result");
       // Clearing the message here means a second EndX call on the same result has nothing left to
       // read.
       __message.Clear();
@@ -271,7 +271,7 @@ namespace SeltaTro {
 
     public virtual double EndGetGross(IAsyncResult __AsyncResult) {
       IMessage __message = ((IClientAsyncResult)__AsyncResult).Message;
-      double __result = ((double)(__message.ReadDouble("Result")));
+      double __result = __message.ReadDouble("Result");
       __message.Clear();
       return __result;
     }
@@ -286,7 +286,7 @@ namespace SeltaTro {
 
     public virtual string EndGetUnits(IAsyncResult __AsyncResult) {
       IMessage __message = ((IClientAsyncResult)__AsyncResult).Message;
-      string __result = ((string)(__message.ReadAnsiString("Result")));
+      string __result = __message.ReadAnsiString("Result");
       __message.Clear();
       return __result;
     }
@@ -301,7 +301,7 @@ namespace SeltaTro {
 
     public virtual double EndGetTare(IAsyncResult __AsyncResult) {
       IMessage __message = ((IClientAsyncResult)__AsyncResult).Message;
-      double __result = ((double)(__message.ReadDouble("Result")));
+      double __result = __message.ReadDouble("Result");
       __message.Clear();
       return __result;
     }
@@ -371,7 +371,7 @@ namespace SeltaTro {
 
     public virtual bool EndReadInput(IAsyncResult __AsyncResult) {
       IMessage __message = ((IClientAsyncResult)__AsyncResult).Message;
-      bool __result = ((bool)(__message.ReadBoolean("Result")));
+      bool __result = __message.ReadBoolean("Result");
       __message.Clear();
       return __result;
     }
@@ -415,7 +415,7 @@ namespace SeltaTro {
 
     public virtual double EndGetNet(IAsyncResult __AsyncResult) {
       IMessage __message = ((IClientAsyncResult)__AsyncResult).Message;
-      double __result = ((double)(__message.ReadDouble("Result")));
+      double __result = __message.ReadDouble("Result");
       __message.Clear();
       return __result;
     }
@@ -430,7 +430,7 @@ namespace SeltaTro {
 
     public virtual string EndStartVNC(IAsyncResult __AsyncResult) {
       IMessage __message = ((IClientAsyncResult)__AsyncResult).Message;
-      string __result = ((string)(__message.ReadAnsiString("Result")));
+      string __result = __message.ReadAnsiString("Result");
       __message.Clear();
       return __result;
     }
@@ -444,7 +444,7 @@ namespace SeltaTro {
 
     public virtual string EndStopVNC(IAsyncResult __AsyncResult) {
       IMessage __message = ((IClientAsyncResult)__AsyncResult).Message;
-      string __result = ((string)(__message.ReadAnsiString("Result")));
+      string __result = __message.ReadAnsiString("Result");
       __message.Clear();
       return __result;
     }

@@ -246,17 +246,15 @@ namespace SeltaTro
 
     public bool ReadInput(string Id )
     {
-      bool bRetVal = false;
       try
       {
-        bRetVal =  ManagedFramework.Device.IO.IOManager.GetInput(Id);
+        return ManagedFramework.Device.IO.IOManager.GetInput(Id);
       }
       catch (Exception e)
       {
         Trace.WriteLine(e.Message);
         throw;
       }
-      return bRetVal;
     }
     
     public void SetOutput(string Id, bool State )

@@ -143,7 +143,7 @@ namespace SeltaTro.Scales
 		{
 			if (ScaleServiceClient.Ping() == true)
 			{
-				return (string)lService.GetUnits(scaleName);
+				return lService.GetUnits(scaleName);
 			}
 			else
 			{
