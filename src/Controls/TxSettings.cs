@@ -66,14 +66,14 @@ namespace SeltaTro.Controls
 
         private void AddScale(ScaleControl scale)
         {
-            TransmitSettings ps = new TransmitSettings();
-            this.Controls.Add(ps);
-            ps.Parent = this;
-            ps.Dock = DockStyle.Fill;
+            TransmitSettings settings = new TransmitSettings();
+            this.Controls.Add(settings);
+            settings.Parent = this;
+            settings.Dock = DockStyle.Fill;
             // KeyName must be set before LoadSettings, because it picks the settings section and
             // the template file.
-            ps.KeyName = scale.Name;
-            ps.LoadSettings();
+            settings.KeyName = scale.Name;
+            settings.LoadSettings();
         }
 
         /// <summary>
